@@ -1,0 +1,7 @@
+/// <summary>
+/// Заставка загрузилась.
+/// </summary>
+public class SplashLoadedEvent : GameEvent
+{
+
+}
