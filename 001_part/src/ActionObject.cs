@@ -4,9 +4,10 @@
  * this base maps onto the transform or onto stored fields that subclasses may override.
  */
 using Alpha;
+using Tween;
 using UnityEngine;
 
-public class ActionObject : TransformObject, IActionTarget
+public class ActionObject : TransformObject, ITarget
 {
 	/// <summary>
 	/// Size and _color are only stored here; nothing in this base applies them to rendering, so
@@ -54,6 +55,18 @@ public class ActionObject : TransformObject, IActionTarget
 				transform.position = value;
 			}
 		}
+	}
+
+	public Vector3 LocalPosition
+	{
+		get { return transform.localPosition; }
+		set { transform.localPosition = value; }
+	}
+
+	public Vector3 LocalRotation
+	{
+		get { return transform.localRotation.eulerAngles; }
+		set { transform.localRotation = Quaternion.Euler(value); }
 	}
 
 	public virtual Vector3 Rotation
@@ -118,13 +131,13 @@ public class ActionObject : TransformObject, IActionTarget
 	/// Each action call is skipped while the scene controller is shutting down, so teardown,
 	/// including the call from OnDestroy, never reaches the manager.
 	/// </summary>
-	public virtual void RunAction(Action action)
+	public virtual void RunAction(BaseTween action)
 	{
 		if (!SceneController.IsShuttingDown)
 			SceneController.Instance.ActionManager.AddAction(this, action);
 	}
 
-	public virtual void StopAction(Action action)
+	public virtual void StopAction(BaseTween action)
 	{
 		if (!SceneController.IsShuttingDown)
 			SceneController.Instance.ActionManager.RemoveAction(this, action);

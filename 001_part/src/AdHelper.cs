@@ -7,6 +7,8 @@
 using System;
 using System.Collections;
 
+using Alpha;
+
 using Hive.LLSdk;
 
 using UnityEngine;

@@ -9,8 +9,6 @@ using System;
 
 using Alpha;
 
-using Facebook.Unity;
-
 using Hive;
 using Hive.Cms;
 using Hive.Facebook;

@@ -8,7 +8,6 @@
  * uses it.
  */
 using System;
-using Hive.Audio;
 
 public static class Audio
 {

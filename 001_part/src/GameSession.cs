@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Alpha;
 using Hive;
 using UnityEngine;
 
@@ -270,7 +271,7 @@ public class GameSession : ISerializable
 
 	private void LoadFromSave()
 	{
-		// If the read fails, the game is reset, including ads, and the main menu is shown.
+		// If the read fails, the game is reset and the main menu is shown.
 		if (StorageOld.Load(Current, FILE_NAME))
 		{
 			if (State == States.MainMenu)
@@ -284,7 +285,7 @@ public class GameSession : ISerializable
 			return;
 		}
 		Debug.LogError("Backup corrupted to so we just loading the main menu. Sorry for that :(");
-		GameplayHelper.ResetGame(resetAds: true);
+		GameplayHelper.ResetGame();
 		SceneTranslatorManager.Instance.SwitchScene("MainMenu", new LinearSceneTranslator(LinearSceneTranslator.Type.Left));
 	}
 

@@ -13,6 +13,7 @@ using Hive.GameCenter;
 using Hive.InAppPurchases;
 using UnityEngine;
 using UnityEngine.Analytics;
+using Tween;
 using System.Collections.Generic;
 
 public static class GameplayHelper
@@ -241,9 +242,9 @@ public static class GameplayHelper
         // DispelMist takes.
         e.Build(new Vector3(DScreen.Center.x, DScreen.Center.y, Consts.BackgroundDeph), DScreen.Size + new Vector3(200, 200, 0), color, 100);
         e.GetComponent<MeshRenderer>().sortingOrder = 3;
-        e.RunAction(new ActionSequence(
+        e.RunAction(new Sequence(
             new ShurikenMesh.ActionMoveTo(new Vector3(DScreen.Center.x, DScreen.Center.y, Consts.BackgroundDeph), DScreen.Size - new Vector3(100, 250, 0f), 1.5f, 250, 0.5f),
-            new ActionCallFunc((action) =>
+            new InvokeDelegate((action) =>
             {
                 if (callBack != null)
                     callBack();
@@ -256,9 +257,9 @@ public static class GameplayHelper
         // Duration scales inversely with speed: the default 1 takes 1.5 seconds and speed 2 takes
         // 0.75. The fog expands to the reference size plus 200, and its GameObject is destroyed
         // when the move ends.
-        fog.RunAction(new ActionSequence(
+        fog.RunAction(new Sequence(
             new ShurikenMesh.ActionMoveTo(new Vector3(DScreen.Center.x, DScreen.Center.y, Consts.BackgroundDeph), DScreen.RefSize + new Vector3(200, 200, 0), 1.5f / speed, -1f, 0f),
-            new ActionCallFunc((action) => GameObject.Destroy(fog.gameObject))));
+            new InvokeDelegate((action) => GameObject.Destroy(fog.gameObject))));
     }
 
     public static ShurikenMesh ScreenFlash(Color color, Action callback = null)
@@ -268,23 +269,23 @@ public static class GameplayHelper
         e.ScreenHeight = DScreen.Size.y;
 
         // Built fully transparent and left unparented, it is raised to 0.6 opacity, pulsed to full
-        // three times and faded out before ActionDestroy removes it.
+        // three times and faded out before DestroyObject removes it.
         e.Build(new Vector3(DScreen.Center.x, DScreen.Center.y, Consts.BackgroundDeph), DScreen.Size - new Vector3(90, 150, 0f), color.SetOpacity(0), 100);
         e.GetComponent<MeshRenderer>().sortingOrder = 3;
-        e.RunAction(new ActionSequence(
-            new ActionOpacityTo(0.6f, 0.7f),
-            new ActionDelay(0.75f),
-            new ActionEaseSinIn(new ActionOpacityTo(1f, 0.1f)),
-            new ActionOpacityTo(0.6f, 0.3f),
-            new ActionDelay(0.2f),
-            new ActionEaseSinIn(new ActionOpacityTo(1f, 0.1f)),
-            new ActionOpacityTo(0.6f, 0.3f),
-            new ActionDelay(0.2f),
-            new ActionEaseSinIn(new ActionOpacityTo(1f, 0.1f)),
-            new ActionOpacityTo(0.6f, 0.3f),
-            new ActionDelay(1f),
-            new ActionOpacityTo(0f, 1f),
-            new ActionDestroy(e.gameObject)));
+        e.RunAction(new Sequence(
+            new OpacityTo(0.6f, 0.7f),
+            new Delay(0.75f),
+            new EaseSinIn(new OpacityTo(1f, 0.1f)),
+            new OpacityTo(0.6f, 0.3f),
+            new Delay(0.2f),
+            new EaseSinIn(new OpacityTo(1f, 0.1f)),
+            new OpacityTo(0.6f, 0.3f),
+            new Delay(0.2f),
+            new EaseSinIn(new OpacityTo(1f, 0.1f)),
+            new OpacityTo(0.6f, 0.3f),
+            new Delay(1f),
+            new OpacityTo(0f, 1f),
+            new DestroyObject(e.gameObject)));
         return e;
     }
 
@@ -311,7 +312,7 @@ public static class GameplayHelper
 
         // The label starts at zero scale and eases up to full size.
         bonus.transform.localScale = new Vector3(0, 0, 0);
-        bonus.RunAction(new ActionEaseExponentialIn(new ActionScaleTo(1f, 0.3f)));
+        bonus.RunAction(new EaseExponentialIn(new ScaleTo(1f, 0.3f)));
         Animations.FlyAway(bonus, 1, () =>
         {
             // Only positive values add to lifetime income, and only when this first FlyAway

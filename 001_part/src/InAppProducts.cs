@@ -9,7 +9,6 @@
  */
 using Hive.InAppPurchases;
 using Hive.LLSdk;
-using Hive.Application;
 
 public static class InAppProducts
 {

@@ -13,6 +13,7 @@ using Hive.GameCenter;
 using Hive.InAppPurchases;
 using Hive.LLSdk;
 using SmartLocalization;
+using Tween;
 using UnityEngine;
 
 public class MMOptionsPage : MMPage
@@ -197,7 +198,7 @@ public class MMOptionsPage : MMPage
 			_selectorSprite.transform.parent = prevButton.transform;
 			// Reparenting keeps the selector's world position, so it then slides to the flag's
 			// center at z 0.1 and scales to 1 with an elastic ease.
-			_selectorSprite.RunAction(new ActionEaseElasticOut(new ActionUnion(new ActionPositionTo(0f, 0f, 0.1f, 0.3f), new ActionScaleTo(1f, 0.3f)), Mathf.PI / 4f));
+			_selectorSprite.RunAction(new EaseElasticOut(new Union(new PositionTo(0f, 0f, 0.1f, 0.3f), new ScaleTo(1f, 0.3f)), Mathf.PI / 4f));
 			Player.Instance.Language = language;
 			// The player record is updated first; the language switch and UpdateText then refresh
 			// what is on screen.

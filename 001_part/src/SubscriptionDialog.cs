@@ -18,7 +18,7 @@ using Hive.InAppPurchases;
 using Hive.LLSdk;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.Assertions;
+using Tween;
 
 /// <summary>
 /// Purchase state lives in fields because the store calls back later: _purchaseIdInProgress, _cps
@@ -154,7 +154,7 @@ public class SubscriptionDialog : BaseAnimationDialog
 
 		// Each element that gets a _targets entry is registered with a flag that the base dialog
 		// reads; the logo and close button are added with true, everything else with false.
-		_targets = new Dictionary<IActionTarget, bool>();
+		_targets = new Dictionary<ITarget, bool>();
 
 		_back = new GameObject("Back").AddComponent<KSlicedSprite>();
 		_back.transform.parent = transform;
@@ -571,14 +571,14 @@ public class SubscriptionDialog : BaseAnimationDialog
         {
             _closeButton.gameObject.SetActive(false);
             _closeButton.Scale = new Vector3(0f, 1, 1);
-            _closeButton.RunAction(new ActionSequence(
-                new ActionDelay(3),
-                new ActionCallFunc((t) =>
+            _closeButton.RunAction(new Sequence(
+                new Delay(3),
+                new InvokeDelegate((t) =>
                 {
                     _closeButton.gameObject.SetActive(true);
                     _closeButton.Scale = new Vector3(0f, 1, 1);
                 }),
-                new ActionEaseExponentialOut(new ActionScaleTo(1f, 0.5f))
+                new EaseExponentialOut(new ScaleTo(1f, 0.5f))
             ));
         }
 

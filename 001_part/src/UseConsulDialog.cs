@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Alpha;
+using Tween;
 
 public class UseConsulDialog : BaseAnimationDialog
 {
@@ -58,7 +59,7 @@ public class UseConsulDialog : BaseAnimationDialog
     public override void Load()
     {
         DefaultCloseAnswer = DialogResult.Cancel;
-        _targets = new Dictionary<IActionTarget, bool>();
+        _targets = new Dictionary<ITarget, bool>();
         _back = gameObject.AddComponent<KSlicedSprite>();
         _back.SortingOrder = 1;
         _back.Color = Palette.DialogBack;

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Alpha;
+using Tween;
 
 public class WaitingDialog : BaseAnimationDialog
 {
@@ -27,7 +28,7 @@ public class WaitingDialog : BaseAnimationDialog
 
     public override void Load()
     {
-        _targets = new Dictionary<IActionTarget, bool>();
+        _targets = new Dictionary<ITarget, bool>();
         // The dialog is 95% of the reference width and 500 high. The parts below are placed from
         // this size; for example, the button's y is -250 + 100 = -150.
         Size = new Vector2(DScreen.RefSize.x * 0.95f, 500);

@@ -28,9 +28,9 @@ namespace Tween
             // Fraction of overall progress taken by one repetition; for example, 4 times gives
             // 0.25.
             _step = 1.0f / times;
-            // Checked after the multiplication: an inner duration of 0 keeps the product 0, so
-            // each update runs the inner tween once.
-            _isInstant = (_duration == 0.0f);
+            // An inner duration of 0 makes the repeat instant: each update runs the inner tween
+            // once. (The base constructor floors _duration above 0, so the inner one is checked.)
+            _isInstant = (tween.Duration == 0.0f);
 
             if (!_isInstant && _step <= 0) throw new Exception("Failed to create Repeat tween. Duration / times <= 0");
         }
@@ -56,12 +56,15 @@ namespace Tween
             if (_isInstant)
             {
                 // In instant mode, each update runs the inner tween to its end, but only until the
-                // count is used up.
-                if (_current < _times)
+                // count is used up; the last update (f = 1) runs the repetitions left.
+                do
                 {
-                    _tween.Update(1);
-                }
-                _current++;
+                    if (_current < _times)
+                    {
+                        _tween.Update(1);
+                    }
+                    _current++;
+                } while (f >= 1 && _current < _times);
             }
             else
             {

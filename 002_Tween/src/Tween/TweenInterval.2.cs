@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Tween
 {
     /** Base class for TweenFiniteTime tweens whose properties are interpolated during a time interval */
-    public abstract class TweenInterval : TweenFiniteTime
+    public abstract partial class TweenInterval : TweenFiniteTime
     {
         protected float _elapsed;
         protected bool _firstTick;

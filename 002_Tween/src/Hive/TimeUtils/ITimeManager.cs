@@ -1,0 +1,8 @@
+namespace Hive.TimeUtils
+{
+    public interface ITimeManager
+    {
+        float GetDeltaTime();
+        float GetFixedDeltaTime();
+    }
+}
