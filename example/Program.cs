@@ -105,7 +105,8 @@ static class Program
         {
             var go = _screen[i];
             bool tappable = go.GetComponent<TapGesture>() != null;
-            Console.WriteLine("{0,3}{1} {2}", i + 1, tappable ? " [tap]" : "      ", TextOf(go.transform, tappable));
+            var text = TextOf(go.transform, tappable);
+            Console.WriteLine("{0,3}{1} {2}", i + 1, tappable ? " [tap]" : "      ", text.Length > 0 ? text : "(" + go.name + ")");
         }
     }
 
@@ -136,6 +137,6 @@ static class Program
                 if (text.Length > 0) texts.Add(text);
             }
         }
-        return texts.Count > 0 ? string.Join(" | ", texts) : "(" + node.gameObject.name + ")";
+        return string.Join(" | ", texts);
     }
 }

@@ -1,0 +1,7 @@
+/* The pages of the main menu. */
+public enum MainMenuPages
+{
+	General,
+	Options,
+	Statistic
+}
