@@ -229,8 +229,8 @@ public class GameSession : ISerializable
 	}
 
 	/// <summary>
-	/// Seconds left until the coin bundle offer timestamp, never negative: a stamp 90 seconds ahead
-	/// gives 90, and a past one gives 0.
+	/// Seconds left until the coin bundle offer timestamp (local time), never negative: a stamp 90
+	/// seconds ahead gives 90, and a past one gives 0.
 	/// </summary>
 	public float GetCoinsBundleSaleTime()
 	{
@@ -246,7 +246,7 @@ public class GameSession : ISerializable
 
 	public void ResetCoinsBundleSaleTime()
 	{
-		Player.Instance.CoinsBundleOfferTimeStamp = Player.Instance.SafeUtcNow;
+		Player.Instance.CoinsBundleOfferTimeStamp = Player.Instance.SafeUtcNow.ToLocalTime();
 	}
 
 	public void Save()

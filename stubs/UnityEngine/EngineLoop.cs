@@ -112,7 +112,11 @@ namespace UnityEngine
         /// <summary>Destroys every object and starts the engine afresh (time, input, network, pause).</summary>
         public static void Reset()
         {
-            foreach (var go in RootObjects) DestroyNow(go);
+            // OnDestroy may make new objects (singletons asked for on the way out): they go too.
+            for (int pass = 0; pass < 10 && RootObjects.Length > 0; pass++)
+            {
+                foreach (var go in RootObjects) DestroyNow(go);
+            }
             _objects.Clear();
             _destroyQueue.Clear();
             _coroutines.Clear();

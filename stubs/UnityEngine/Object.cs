@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         internal bool _destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
@@ -153,6 +153,8 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public Transform transform { get { return gameObject.transform; } }
 

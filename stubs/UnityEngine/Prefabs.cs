@@ -19,7 +19,6 @@ namespace UnityEngine
             }
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = go;
-            component.name = go.name;
             go._components.Add(component);
             return component;
         }
