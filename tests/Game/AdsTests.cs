@@ -9,7 +9,7 @@ using Hive.LLSdk;
 using UnityEngine;
 using Xunit;
 
-public class Issue8Tests : GameTest
+public class AdsTests : GameTest
 {
     private void StartGame()
     {

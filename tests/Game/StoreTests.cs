@@ -41,7 +41,7 @@ class PayingStore : IInAppStore
     }
 }
 
-public class Issue7Tests : GameTest
+public class StoreTests : GameTest
 {
     const string Trial = "3 days free, then $7.99 a week", Won = "Sound: event_war_won";
     readonly PayingStore _store = new PayingStore();

@@ -10,7 +10,7 @@ using SmartLocalization;
 using UnityEngine;
 using Xunit;
 
-public class Issue10Tests : GameTest
+public class MenuTests : GameTest
 {
     const string Url = "PRIVACY_POLICY_URL", Terms = "http://terms.example/p";
 

@@ -8,7 +8,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Sub = Disaster.SubTypes;
 
-public class Issue9Tests : GameTest
+public class GameplayTests : GameTest
 {
     static GameSession S { get { return GameSession.Current; } }
     static Player P { get { return Player.Instance; } }

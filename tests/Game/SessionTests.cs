@@ -7,7 +7,7 @@ using SmartLocalization;
 using UnityEngine;
 using Xunit;
 
-public class Issue6Tests : GameTest
+public class SessionTests : GameTest
 {
     private void Launch(bool relaunch = false)
     {
