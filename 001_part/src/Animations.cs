@@ -1,4 +1,6 @@
-/* Ready-made animations of widgets. */
+/*
+ * Ready-made animations of widgets.
+ */
 using Tween;
 
 public static class Animations

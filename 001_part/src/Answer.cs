@@ -1,4 +1,7 @@
-/* One answer to a question: its text, a mark it may leave, its cost, and the reputation change per faction. */
+/*
+ * One answer to a question: its text, a mark it may leave, its cost, and the reputation change per
+ * faction.
+ */
 public class Answer
 {
 	public string Text;

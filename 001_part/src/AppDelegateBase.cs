@@ -1,4 +1,6 @@
-/* Base of the application's entry component: its Awake runs ApplicationInit. */
+/*
+ * Base of the application's entry component: its Awake runs ApplicationInit.
+ */
 using UnityEngine;
 
 namespace Hive.Unity

@@ -1,4 +1,7 @@
-/* The settings page's music and sound switches, stored on the player and applied to the SoundManager. */
+/*
+ * The settings page's music and sound switches, stored on the player and applied to the
+ * SoundManager.
+ */
 using System;
 using Alpha;
 using UnityEngine;

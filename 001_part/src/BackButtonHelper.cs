@@ -1,4 +1,7 @@
-/* The phone's back key: the top dialog's OnBackButtonPressed while dialogs are up, else the action of the latest owner that captured the key. */
+/*
+ * The phone's back key: the top dialog's OnBackButtonPressed while dialogs are up, else the action
+ * of the latest owner that captured the key.
+ */
 using System.Collections.Generic;
 using Alpha;
 using Hive.Singletons;

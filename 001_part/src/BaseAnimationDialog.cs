@@ -1,4 +1,7 @@
-/* Base of the dialogs: a background and parts (_targets) that animate in and out, a close handler, and the back key's default answer. */
+/*
+ * Base of the dialogs: a background and parts (_targets) that animate in and out, a close handler,
+ * and the back key's default answer.
+ */
 using System.Collections.Generic;
 using Tween;
 using UnityEngine;

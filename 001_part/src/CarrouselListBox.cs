@@ -1,4 +1,6 @@
-/* A carousel whose items are added from code: AddChilds, Count and an indexer. */
+/*
+ * A carousel whose items are added from code: AddChilds, Count and an indexer.
+ */
 namespace Alpha
 {
 	public class CarrouselListBox : CarrouselMenu

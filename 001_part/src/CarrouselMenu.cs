@@ -1,4 +1,7 @@
-/* A carousel of widgets: the selected one in the middle, the others DistanceStep apart and ScaleStep smaller per step, scrolled one step by tapping the side colliders. */
+/*
+ * A carousel of widgets: the selected one in the middle, the others DistanceStep apart and
+ * ScaleStep smaller per step, scrolled one step by tapping the side colliders.
+ */
 using System;
 using System.Collections.Generic;
 using TouchScript.Gestures;

@@ -1,4 +1,6 @@
-/* What AnimateOut does with a dialog once it has animated out. */
+/*
+ * What AnimateOut does with a dialog once it has animated out.
+ */
 namespace Alpha
 {
 	public enum CloseBehavior

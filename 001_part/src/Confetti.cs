@@ -1,4 +1,6 @@
-/* A burst of confetti that explodes after a delay, falls, fades and removes itself. */
+/*
+ * A burst of confetti that explodes after a delay, falls, fades and removes itself.
+ */
 using System.Collections;
 using Alpha;
 using Tween;

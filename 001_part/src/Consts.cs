@@ -1,4 +1,6 @@
-/* Layout constants shared by the widgets and dialogs: depths and the UI layer. */
+/*
+ * Layout constants shared by the widgets and dialogs: depths and the UI layer.
+ */
 namespace Alpha
 {
 	public static class Consts

@@ -1,4 +1,6 @@
-/* How a dialog was answered, and the handler that hears it. */
+/*
+ * How a dialog was answered, and the handler that hears it.
+ */
 namespace Alpha
 {
 	public enum DialogResult

@@ -1,4 +1,8 @@
-/* Builds the game's dialogs, ready for DialogsPool.ShowDialog: message dialogs whose strings are "Dialog.<Name>.Title"/"Dialog.<Name>.Text" and "Dialog.Button.<Label>", and the VIP subscription dialog. */
+/*
+ * Builds the game's dialogs, ready for DialogsPool.ShowDialog: message dialogs whose strings are
+ * "Dialog.<Name>.Title"/"Dialog.<Name>.Text" and "Dialog.Button.<Label>", and the VIP subscription
+ * dialog.
+ */
 using Alpha;
 using UnityEngine;
 

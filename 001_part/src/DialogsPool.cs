@@ -1,4 +1,6 @@
-/* Shows dialogs one at a time in front of the scene, through its own camera, queueing the rest. */
+/*
+ * Shows dialogs one at a time in front of the scene, through its own camera, queueing the rest.
+ */
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,6 @@
-/* One faction of the country and its reputation, which starts at GameConst.STARTING_REPUTATION. */
+/*
+ * One faction of the country and its reputation, which starts at GameConst.STARTING_REPUTATION.
+ */
 public class Faction
 {
 	public int Id;

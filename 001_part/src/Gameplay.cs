@@ -1,4 +1,7 @@
-/* The game screen's root: its GUI, the consul, oil and video-ads buttons, the ads plane, war and cataclysm effects, and the open report. */
+/*
+ * The game screen's root: its GUI, the consul, oil and video-ads buttons, the ads plane, war and
+ * cataclysm effects, and the open report.
+ */
 using System.Collections;
 using Alpha;
 using UnityEngine;

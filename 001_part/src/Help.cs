@@ -1,4 +1,6 @@
-/* Small helpers: the shared random generator, colour opacity, money formatting and vector offsets. */
+/*
+ * Small helpers: the shared random generator, colour opacity, money formatting and vector offsets.
+ */
 using System.Globalization;
 using UnityEngine;
 

@@ -1,4 +1,7 @@
-/* Base of the buttons: a background, an optional text label, and OnPressed raised on a tap (with the click sound) unless locked or touch is off. */
+/*
+ * Base of the buttons: a background, an optional text label, and OnPressed raised on a tap (with
+ * the click sound) unless locked or touch is off.
+ */
 using System;
 using TouchScript.Gestures;
 using UnityEngine;

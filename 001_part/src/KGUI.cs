@@ -1,4 +1,7 @@
-/* Base of the UI toolkit's widgets: an ActionObject with a render layer, a sorting order and Load, which builds the widget from its settings. */
+/*
+ * Base of the UI toolkit's widgets: an ActionObject with a render layer, a sorting order and Load,
+ * which builds the widget from its settings.
+ */
 using UnityEngine;
 
 namespace Alpha

@@ -1,4 +1,6 @@
-/* A plain rectangle button with a text label, DEFAULT_SIZE by default. */
+/*
+ * A plain rectangle button with a text label, DEFAULT_SIZE by default.
+ */
 using UnityEngine;
 
 namespace Alpha

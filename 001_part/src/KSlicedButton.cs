@@ -1,4 +1,6 @@
-/* A button whose background is a nine-sliced sprite stretched to its Size, with a text label. */
+/*
+ * A button whose background is a nine-sliced sprite stretched to its Size, with a text label.
+ */
 namespace Alpha
 {
 	public class KSlicedButton : KButton

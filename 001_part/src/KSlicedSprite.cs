@@ -1,4 +1,6 @@
-/* A nine-sliced sprite widget: its Size stretches the middle and keeps the borders. */
+/*
+ * A nine-sliced sprite widget: its Size stretches the middle and keeps the borders.
+ */
 using UnityEngine;
 
 namespace Alpha

@@ -1,4 +1,6 @@
-/* A sprite widget: one sprite of a tk2d collection, with its colour and an inner scale. */
+/*
+ * A sprite widget: one sprite of a tk2d collection, with its colour and an inner scale.
+ */
 using UnityEngine;
 
 namespace Alpha

@@ -1,4 +1,7 @@
-/* A button drawn as one sprite (an icon or a flag), without a text label; its size is the sprite's. */
+/*
+ * A button drawn as one sprite (an icon or a flag), without a text label; its size is the
+ * sprite's.
+ */
 namespace Alpha
 {
 	public class KSpriteButton : KButton

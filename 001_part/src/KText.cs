@@ -1,4 +1,7 @@
-/* A text widget: font, size, colour, alignment and an optional wrap width, drawn through a tk2d text mesh. */
+/*
+ * A text widget: font, size, colour, alignment and an optional wrap width, drawn through a tk2d
+ * text mesh.
+ */
 using UnityEngine;
 
 namespace Alpha

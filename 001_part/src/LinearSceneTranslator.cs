@@ -1,4 +1,6 @@
-/* A scene switch that slides the old scene out and the new one in, in one direction. */
+/*
+ * A scene switch that slides the old scene out and the new one in, in one direction.
+ */
 public class LinearSceneTranslator
 {
 	public enum Type

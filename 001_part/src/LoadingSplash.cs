@@ -1,4 +1,7 @@
-/* The splash shown while the game starts: a full-screen background with a "loading" line; Destroy removes it. */
+/*
+ * The splash shown while the game starts: a full-screen background with a "loading" line; Destroy
+ * removes it.
+ */
 using Alpha;
 using UnityEngine;
 

@@ -1,4 +1,6 @@
-/* The main menu's first page: Play, Options and Statistics buttons. */
+/*
+ * The main menu's first page: Play, Options and Statistics buttons.
+ */
 using Alpha;
 using UnityEngine;
 

@@ -1,4 +1,7 @@
-/* The main menu scene's root: it shows one page at a time and passes the back key to the top dialog or the page. */
+/*
+ * The main menu scene's root: it shows one page at a time and passes the back key to the top
+ * dialog or the page.
+ */
 using Alpha;
 using Tween;
 using UnityEngine;

@@ -1,4 +1,6 @@
-/* The pages of the main menu. */
+/*
+ * The pages of the main menu.
+ */
 public enum MainMenuPages
 {
 	General,

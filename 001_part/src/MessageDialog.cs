@@ -1,4 +1,7 @@
-/* A plain message dialog: an optional title, a text and one or two buttons (positive, negative) in a row under it. */
+/*
+ * A plain message dialog: an optional title, a text and one or two buttons (positive, negative) in
+ * a row under it.
+ */
 using System.Collections.Generic;
 using Alpha;
 using Tween;

@@ -1,4 +1,6 @@
-/* Icons of a reward (advices or coins) that fly from one point to another, then call back. */
+/*
+ * Icons of a reward (advices or coins) that fly from one point to another, then call back.
+ */
 using Alpha;
 using Tween;
 using UnityEngine;

@@ -1,4 +1,6 @@
-/* The game screen's oil button: the derricks icon with the session's oil build progress under it. */
+/*
+ * The game screen's oil button: the derricks icon with the session's oil build progress under it.
+ */
 using Alpha;
 using UnityEngine;
 

@@ -1,4 +1,7 @@
-/* The quest button on the menu line at ButtonY, kept across scenes: shown on the main menu, hidden on request, relabelled on a language change. */
+/*
+ * The quest button on the menu line at ButtonY, kept across scenes: shown on the main menu, hidden
+ * on request, relabelled on a language change.
+ */
 using Alpha;
 using Hive.Singletons;
 using Tween;

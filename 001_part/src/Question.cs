@@ -1,4 +1,7 @@
-/* One question of the database: its text, the faction that asks it, and the answers for yes and no. */
+/*
+ * One question of the database: its text, the faction that asks it, and the answers for yes and
+ * no.
+ */
 public class Question
 {
 	public enum Types

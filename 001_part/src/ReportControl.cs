@@ -1,4 +1,7 @@
-/* The report shown after an answer or an event: each faction's reputation change, applied to the session, or the disaster that struck; OK closes it. */
+/*
+ * The report shown after an answer or an event: each faction's reputation change, applied to the
+ * session, or the disaster that struck; OK closes it.
+ */
 using Alpha;
 using Tween;
 using UnityEngine;

@@ -1,4 +1,6 @@
-/* The end-of-game screen: the turns ruled and the record, with restart and menu buttons. */
+/*
+ * The end-of-game screen: the turns ruled and the record, with restart and menu buttons.
+ */
 using Alpha;
 using Tween;
 using UnityEngine;

@@ -1,4 +1,7 @@
-/* The scene-wide singleton kept across scenes: it owns the action manager, the dialogs pool, the tk2d camera and the touch switch. */
+/*
+ * The scene-wide singleton kept across scenes: it owns the action manager, the dialogs pool, the
+ * tk2d camera and the touch switch.
+ */
 using Hive.Singletons;
 using UnityEngine;
 

@@ -1,4 +1,6 @@
-/* Switches scenes: unloads the current scene's objects and creates the named scene's root. */
+/*
+ * Switches scenes: unloads the current scene's objects and creates the named scene's root.
+ */
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,4 +1,6 @@
-/* An int kept among a session's state values; in the session save it is one Int32. */
+/*
+ * An int kept among a session's state values; in the session save it is one Int32.
+ */
 using System.IO;
 
 public class SerializableValue

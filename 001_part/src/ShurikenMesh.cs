@@ -1,4 +1,7 @@
-/* A screen-wide mesh of soft particles used for fog and flashes: Build makes it, ActionMoveTo reshapes it over time. */
+/*
+ * A screen-wide mesh of soft particles used for fog and flashes: Build makes it, ActionMoveTo
+ * reshapes it over time.
+ */
 using Tween;
 using UnityEngine;
 

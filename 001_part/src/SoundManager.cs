@@ -1,4 +1,7 @@
-/* Plays the music and the sound effects, each on its own audio source with its own mute switch, and loads audio clips by resource path. */
+/*
+ * Plays the music and the sound effects, each on its own audio source with its own mute switch,
+ * and loads audio clips by resource path.
+ */
 using Hive.Singletons;
 using UnityEngine;
 

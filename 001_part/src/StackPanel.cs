@@ -1,4 +1,7 @@
-/* A widget that stacks its children vertically or horizontally, Offset apart and Margin in from its edges, and takes their total as its Size. */
+/*
+ * A widget that stacks its children vertically or horizontally, Offset apart and Margin in from
+ * its edges, and takes their total as its Size.
+ */
 using System;
 using System.Collections.Generic;
 using UnityEngine;

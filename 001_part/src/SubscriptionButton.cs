@@ -1,4 +1,7 @@
-/* The subscription dialog's plan button: a sliced button with a price label and a waiting indicator shown while locked. */
+/*
+ * The subscription dialog's plan button: a sliced button with a price label and a waiting
+ * indicator shown while locked.
+ */
 using Alpha;
 using UnityEngine;
 

@@ -1,4 +1,6 @@
-/* The text alignments a KText can take. */
+/*
+ * The text alignments a KText can take.
+ */
 namespace Alpha
 {
 	public static class TextLabel

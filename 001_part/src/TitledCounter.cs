@@ -1,4 +1,6 @@
-/* A statistics line: a title above a value text. */
+/*
+ * A statistics line: a title above a value text.
+ */
 using System;
 using UnityEngine;
 

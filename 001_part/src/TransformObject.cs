@@ -1,4 +1,7 @@
-/* Base of every scene object the game drives from code: a MonoBehaviour that ActionObject builds on. */
+/*
+ * Base of every scene object the game drives from code: a MonoBehaviour that ActionObject builds
+ * on.
+ */
 using UnityEngine;
 
 namespace Alpha

@@ -1,4 +1,6 @@
-/* A spinning waiting indicator, drawn on layer LayerId in its Color. */
+/*
+ * A spinning waiting indicator, drawn on layer LayerId in its Color.
+ */
 using UnityEngine;
 
 namespace Alpha

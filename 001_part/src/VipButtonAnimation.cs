@@ -1,4 +1,6 @@
-/* A shine that sweeps over a button through a mask every RepeatTime seconds. */
+/*
+ * A shine that sweeps over a button through a mask every RepeatTime seconds.
+ */
 using System.Collections;
 using Alpha;
 using Tween;

@@ -1,4 +1,6 @@
-/* A dimmed waiting panel with an indicator that fades in and out, then calls back. */
+/*
+ * A dimmed waiting panel with an indicator that fades in and out, then calls back.
+ */
 using Alpha;
 using Tween;
 using UnityEngine;
