@@ -190,11 +190,17 @@ public class TweenTests : EngineTest
     }
 
     [Fact]
-    public void Repeat_of_an_instant_tween_fires_it_the_given_times()
+    public void Repeat_of_an_instant_tween_fires_it_once_a_frame_the_given_times()
     {
         int calls = 0;
-        Play(new Repeat(new InvokeAction(() => calls++, true), 3), 5);
+        Play(new Repeat(new InvokeAction(() => calls++, true), 3), 2);
+        Assert.Equal(2, calls);
+        Frames(3);
         Assert.Equal(3, calls);
+        var endless = new Repeat(new InvokeAction(() => calls++, true));
+        Play(endless, 4);
+        Assert.Equal(7, calls);
+        Assert.False(endless.Done);
     }
 
     [Fact]

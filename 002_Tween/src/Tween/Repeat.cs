@@ -35,6 +35,9 @@ namespace Tween
             if (!_isInstant && _step <= 0) throw new Exception("Failed to create Repeat tween. Duration / times <= 0");
         }
 
+        /** An instant repeat is done when its count is used up, one repetition per update. */
+        public override bool Done { get { return _isInstant ? _current >= _times : base.Done; } }
+
         /** Called internally. You shouldn't need to call this method. */
         protected internal override void Start(ITarget target)
         {
@@ -56,15 +59,12 @@ namespace Tween
             if (_isInstant)
             {
                 // In instant mode, each update runs the inner tween to its end, but only until the
-                // count is used up; the last update (f = 1) runs the repetitions left.
-                do
+                // count is used up.
+                if (_current < _times)
                 {
-                    if (_current < _times)
-                    {
-                        _tween.Update(1);
-                    }
-                    _current++;
-                } while (f >= 1 && _current < _times);
+                    _tween.Update(1);
+                }
+                _current++;
             }
             else
             {
