@@ -176,6 +176,8 @@ public class AppDelegate : AppDelegateBase
 			.AddService(new GameConfigService());
 		
 		HiveCms.Instance.Start(wPlayerAuth);
+		if (GameConfigService.ShowTapdaqOnStart)
+			AdHelper.ShowInterstitial("app_start");
 
 		GameSession.Current = new GameSession();
 		

@@ -77,6 +77,30 @@ public static class Dialogs
 		return Message("Cataclysm", onClose);
 	}
 
+	/// <summary>
+	/// The question under its faction's name; its answers' texts are the buttons (Positive, Negative).
+	/// With advice, each answer's reputation change per faction follows the question.
+	/// </summary>
+	public static MessageDialog QuestionDialog(Question question, bool advice, DialogHandler onClose)
+	{
+		string text = question.Text;
+		if (advice)
+		{
+			text += "\n\n" + Advice(question.Positive) + "\n" + Advice(question.Negative);
+		}
+		return MessageDialog.Create(LangLibrary.GetText("Faction." + FactionNames[question.FactionId]), text, question.Positive.Text, question.Negative.Text, onClose);
+	}
+
+	private static string Advice(Answer answer)
+	{
+		string[] changes = new string[answer.Reputation.Length];
+		for (int i = 0; i < changes.Length; i++)
+		{
+			changes[i] = LangLibrary.GetText("Faction." + FactionNames[i]) + " " + (answer.Reputation[i] > 0 ? "+" : "") + answer.Reputation[i];
+		}
+		return answer.Text + ": " + string.Join(", ", changes);
+	}
+
 	public static BaseAnimationDialog VipSubscription(DialogHandler callback, bool compact = false, bool fullscreen = false, bool startup = false)
 	{
 		return SubscriptionDialog.Show(callback, compact, fullscreen, startup);

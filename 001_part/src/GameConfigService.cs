@@ -1,9 +1,12 @@
 /*
  * Registers as the "gameconfig" CMS service and copies remote values into static fields that ad
- * pacing reads; when a key is absent, the current value is kept.
+ * pacing reads, and switches cross-promo as the config says; when a key is absent, the current
+ * value is kept.
  */
+using Alpha;
 using Hive.Cms;
 using Hive.Json;
+using Hive.LLSdk;
 
 public class GameConfigService : CustomConfigCmsService
 {
@@ -26,6 +29,8 @@ public class GameConfigService : CustomConfigCmsService
 	protected override void FillProperties(JsonObject data)
 	{
 		CrossPromoEnabled = data.OptBoolean("crossPromoEnabled", CrossPromoEnabled);
+		// Cross-promo follows the config, but never comes back under no-ads.
+		AdvertisingManager.Instance.EnableCrossPromo = CrossPromoEnabled && !Player.Instance.NoAds;
 		ShowTapdaqOnStart = data.OptBoolean("tapdaqOnStart", ShowTapdaqOnStart);
 		TapdaqPeriodOnResult = data.OptInt32("tapdaqPeriodOnResult", TapdaqPeriodOnResult);
 		

@@ -1,6 +1,6 @@
 /*
  * The game screen's root: its GUI, the consul, oil and video-ads buttons, the ads plane, war and
- * cataclysm effects, and the open report.
+ * cataclysm effects, the open report, and the turn: the next question, its answer and report.
  */
 using System.Collections;
 using Alpha;
@@ -47,6 +47,12 @@ public class Gameplay : MonoBehaviour
 	private ShurikenMesh _fog;
 	private bool _war;
 
+	/// <summary>
+	/// The question on screen and its dialog; null when none is up.
+	/// </summary>
+	private Question _question;
+	private MessageDialog _questionDialog;
+
 	private void Awake()
 	{
 		Instance = this;
@@ -80,6 +86,7 @@ public class Gameplay : MonoBehaviour
 		ConsulButton.NormalSpritePath = "ConsulIcon";
 		ConsulButton.NormalColor = Color.white;
 		ConsulButton.Load();
+		ConsulButton.OnPressed += delegate { UseConsul(); };
 		_consulCount = new GameObject("Count").AddComponent<KText>();
 		_consulCount.transform.parent = ConsulButton.transform;
 		_consulCount.transform.localPosition = new Vector3(0f, -60f, -1f);
@@ -118,7 +125,8 @@ public class Gameplay : MonoBehaviour
 
 	/// <summary>
 	/// Shows again what the restored session was in: a war, a cataclysm, an open report or the
-	/// result; otherwise the ads plane comes after a while.
+	/// result; in the audience or on a question, the next question is asked. The ads plane comes
+	/// after a while.
 	/// </summary>
 	private void Start()
 	{
@@ -141,6 +149,8 @@ public class Gameplay : MonoBehaviour
 			PlayMusic();
 		if (session.State == GameSession.States.Report)
 			ReportControl.Restore(session);
+		else if (session.State == GameSession.States.Audience || session.State == GameSession.States.Question)
+			AskQuestion();
 		if (!Player.Instance.NoAds)
 			StartCoroutine(SpawnAdsPlane());
 	}
@@ -192,6 +202,89 @@ public class Gameplay : MonoBehaviour
 	private void OnFeeChanged(FeeChangedEvent e)
 	{
 		_fee.Text = Help.FormatMoney(e.Fee);
+	}
+
+	/// <summary>
+	/// After a report: the staged interstitial, then the next question.
+	/// </summary>
+	public void NextTurn()
+	{
+		AdHelper.ShowStagedInterstitial();
+		AskQuestion();
+	}
+
+	/// <summary>
+	/// Asks the first question of the database not yet answered in this session; with none left the
+	/// game ends. The question stays on the game screen, not in the dialogs pool, so the consul
+	/// button can be used while it is up.
+	/// </summary>
+	private void AskQuestion()
+	{
+		var session = GameSession.Current;
+		_question = DataBase.Instance.Questions.Find(q => !session.RemovedQuestions.Contains(q.Id));
+		if (_question == null)
+		{
+			GameplayHelper.EndGame();
+			return;
+		}
+		session.State = GameSession.States.Question;
+		SoundManager.Instance.PlaySfx(Audio.QuestionSfx);
+		ShowQuestion();
+	}
+
+	/// <summary>
+	/// Shows the open question, with the consul's advice once one was spent on it.
+	/// </summary>
+	private void ShowQuestion()
+	{
+		var question = _question;
+		SerializableValue advised;
+		bool advice = GameSession.Current.StateValues.TryGetValue("Advice", out advised) && (int)advised == question.Id;
+		_questionDialog = Dialogs.QuestionDialog(question, advice, res => OnAnswered(question, res == DialogResult.Positive));
+		_questionDialog.transform.parent = transform;
+		_questionDialog.transform.localPosition = new Vector3(DScreen.Center.x, DScreen.Center.y, -10f);
+		_questionDialog.AnimateIn();
+	}
+
+	/// <summary>
+	/// The answer is paid from the treasury as spending, may leave its mark, counts a day and opens
+	/// its report.
+	/// </summary>
+	private void OnAnswered(Question question, bool isPositive)
+	{
+		var answer = isPositive ? question.Positive : question.Negative;
+		var session = GameSession.Current;
+		_question = null;
+		session.RemovedQuestions.Add(question.Id);
+		session.Money -= answer.Cost;
+		session.MoneySpend += answer.Cost;
+		Player.Instance.TotalMoneySpend += answer.Cost;
+		GameplayHelper.SaveMark(answer.Mark);
+		session.Turns++;
+		var report = new GameObject("Report").AddComponent<ReportControl>();
+		report.transform.parent = transform;
+		report.Load(answer, isPositive);
+	}
+
+	/// <summary>
+	/// With consuls left and a question up, offers to spend one; spent, the question shows how each
+	/// answer changes each faction's reputation.
+	/// </summary>
+	private void UseConsul()
+	{
+		if (Player.Instance.Consul <= 0 || _question == null)
+			return;
+		var question = _question;
+		SceneController.Instance.DialogsPool.ShowDialog(UseConsulDialog.Show(res =>
+		{
+			if (res != DialogResult.Positive || _question != question)
+				return;
+			Player.Instance.Consul--;
+			Player.Instance.ConsulUsed++;
+			GameSession.Current.AddValue("Advice", question.Id);
+			Destroy(_questionDialog.gameObject);
+			ShowQuestion();
+		}, Audio.ConsulSfx));
 	}
 
 	public void HideGui()

@@ -55,6 +55,10 @@ public static class GameplayHelper
             Player.Instance.LongestRule = GameSession.Current.Turns;
         }
 
+        // Every TapdaqPeriodOnResult-th result screen shows an interstitial.
+        if (Player.Instance.TotalSessions % GameConfigService.TapdaqPeriodOnResult == 0)
+            AdHelper.ShowInterstitial("gameplay_result");
+
         var go = new GameObject("ResultControl");
         go.transform.parent = Gameplay.Instance.transform;
 

@@ -1,6 +1,6 @@
 /*
  * The report shown after an answer or an event: each faction's reputation change, applied to the
- * session, or the disaster that struck; OK closes it.
+ * session, or the disaster that struck; OK closes it and the turn goes on.
  */
 using Alpha;
 using Tween;
@@ -147,7 +147,7 @@ public class ReportControl : MonoBehaviour
 		ok.TextColor = Palette.AlmostBlack;
 		ok.Load();
 		ok.Size = new Vector2(width * 0.6f, 100f);
-		ok.OnPressed += delegate { Close(null); };
+		ok.OnPressed += delegate { Close(Gameplay.Instance.NextTurn); };
 		panel.AddChild(ok);
 
 		panel.Sort();

@@ -173,10 +173,14 @@ public class AdsTests : GameTest
     }
 
     [Theory]
-    [InlineData("{\"crossPromoEnabled\":true,\"tapdaqOnStart\":true,\"tapdaqPeriodOnResult\":7,\"stagedInterstitialMin\":2,\"stagedInterstitialMax\":5}", true, true, 7, 2, 5)]
-    [InlineData("{\"tapdaqPeriodOnResult\":0,\"stagedInterstitialMax\":12}", false, false, int.MaxValue, 6, 12)]
-    public void Launch_fills_game_config_from_the_backend(string json, bool crossPromo, bool onStart, int period, int min, int max)
+    [InlineData("{\"crossPromoEnabled\":true,\"tapdaqOnStart\":true,\"tapdaqPeriodOnResult\":7,\"stagedInterstitialMin\":2,\"stagedInterstitialMax\":5}", true, true, 7, 2, 5, false)]
+    [InlineData("{\"tapdaqPeriodOnResult\":0,\"stagedInterstitialMax\":12}", false, false, int.MaxValue, 6, 12, false)]
+    [InlineData("{\"crossPromoEnabled\":true,\"tapdaqOnStart\":true}", true, true, 4, 6, 10, true)]
+    public void Launch_fills_game_config_from_the_backend_and_it_switches_cross_promo_and_the_launch_interstitial(string json, bool crossPromo, bool onStart, int period, int min, int max, bool noAds)
     {
+        Player.Instance.NoAds = noAds;
+        Player.Instance.SaveToFile(null, true);
+        StaticState.Clear(typeof(Player), "_instance");
         string folder = Path.Combine(DataPath, "cms");
         Directory.CreateDirectory(folder);
         File.WriteAllText(Path.Combine(folder, "gameconfig.json"), json);
@@ -184,6 +188,17 @@ public class AdsTests : GameTest
         try { Boot(); }
         finally { Environment.SetEnvironmentVariable("REMOTE_CONFIG_PATH", null); }
         Assert.Equal((crossPromo, onStart, period, min, max), (GameConfigService.CrossPromoEnabled, GameConfigService.ShowTapdaqOnStart, GameConfigService.TapdaqPeriodOnResult, GameConfigService.StagedInterstitialMin, GameConfigService.StagedInterstitialMax));
+        Assert.Equal((crossPromo && !noAds, onStart && !noAds), (AdvertisingManager.Instance.EnableCrossPromo, Logs.Contains("Ads: interstitial 'app_start' played to the end")));
+    }
+
+    [Fact]
+    public void Every_nth_result_screen_shows_an_interstitial()
+    {
+        StartGame();
+        GameConfigService.TapdaqPeriodOnResult = 2;
+        Assert.Equal("", AdLogs(GameplayHelper.EndGame));
+        Tap("play again");
+        Assert.Equal("Ads: interstitial 'gameplay_result' played to the end", AdLogs(GameplayHelper.EndGame));
     }
 
     [Fact]

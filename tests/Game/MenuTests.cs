@@ -106,7 +106,7 @@ public class MenuTests : GameTest
         Tap("reset hints", 2);
         Assert.True(Player.Instance.MainTutorial && Player.Instance.ConsulTutorial);
         Assert.Equal("Gameplay", SceneTranslatorManager.Instance.CurrentScene);
-        Assert.Equal(GameSession.States.Audience, GameSession.Current.State);
+        Assert.Equal(GameSession.States.Question, GameSession.Current.State);
         Assert.DoesNotContain("Quests", Texts());
     }
 
