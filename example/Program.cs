@@ -1,11 +1,13 @@
 // The host stand-in: it loads the first scene (the AppDelegate with its LoadingSplash), runs the
 // engine's frames and plays the phone: taps, the back key, pause/resume and the network. After
-// each command it prints the screen: every active object that shows text or takes a tap.
+// each command it prints the screen: every active object that shows text or takes a tap. It also
+// plays the privacy SDK's notice that the player asked for their personal data to be deleted.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using Hive.LLSdk;
 using TouchScript;
 using TouchScript.Gestures;
 using UnityEngine;
@@ -78,11 +80,14 @@ static class Program
             case "online":
                 EngineLoop.SetInternetReachability(words[0] == "online" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable);
                 return true;
+            case "deletedata":
+                LLPrivacyManager.DetectPersonalDataDeleting();
+                return true;
             case "quit":
                 Quit();
                 return false;
             default:
-                Console.WriteLine("commands: tap N, back, wait SECONDS, pause, resume, offline, online, quit");
+                Console.WriteLine("commands: tap N, back, wait SECONDS, pause, resume, offline, online, deletedata, quit");
                 return true;
         }
     }

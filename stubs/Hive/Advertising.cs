@@ -1,6 +1,7 @@
 // Stand-in for the ad SDK's advertising manager: interstitials, rewarded videos, the banner, cross
 // promotion with its suppression strategies, and the subscription offer the SDK raises once after
 // launch. There is no ad network: an ad "plays" by printing, with the game's audio muted around it.
+// While the phone is offline no interstitial, video or banner is available.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -88,6 +89,11 @@ namespace Hive.LLSdk
         /// </summary>
         public bool AutoshowCrossPromoOnResume { get; set; }
 
+        private static bool Online
+        {
+            get { return Application.internetReachability != NetworkReachability.NotReachable; }
+        }
+
         public bool CrossPromoSuppressed
         {
             get { return _suppressions.Any(s => s.Suppresses); }
@@ -95,12 +101,12 @@ namespace Hive.LLSdk
 
         public bool IsInterstitialAvailable(string placement)
         {
-            return EnableInterstitial;
+            return EnableInterstitial && Online;
         }
 
         public bool IsVideoAvailable(string placement)
         {
-            return EnableRewardedVideo;
+            return EnableRewardedVideo && Online;
         }
 
         public void ShowInterstitial(string key, Action<bool> callback)
@@ -117,6 +123,11 @@ namespace Hive.LLSdk
         {
             if (!EnableBanner || BannerShown)
                 return;
+            if (!Online)
+            {
+                Debug.Log("Ads: no banner (offline)");
+                return;
+            }
             BannerShown = true;
             Debug.Log("Ads: banner shown");
         }
@@ -189,9 +200,9 @@ namespace Hive.LLSdk
 
         private void Play(bool enabled, string kind, string key, Action<bool> callback)
         {
-            if (!enabled)
+            if (!enabled || !Online)
             {
-                Debug.Log("Ads: no " + kind + " (disabled)");
+                Debug.Log("Ads: no " + kind + (enabled ? " (offline)" : " (disabled)"));
                 if (callback != null)
                     callback(false);
                 return;

@@ -4,6 +4,8 @@
 // (synchronously, inside the call). Tests, and only tests (InternalsVisibleTo "Tests"), may put a
 // paying store in InAppPurchases.Store; a purchased or restored subscription then becomes active
 // and SubscriptionsChanged is raised before the caller's callback.
+// While the phone is offline (Application.internetReachability NotReachable) every request, to
+// any store, answers Failed (cannot connect) at once without reaching the store.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -158,6 +160,8 @@ namespace Hive.InAppPurchases
 
         public static void RequestProductsData(InAppProduct[] products, EventHandler<InAppEventArgs> callback)
         {
+            if (Offline(callback))
+                return;
             Store.RequestProductsData(products, (sender, args) =>
             {
                 if (callback != null)
@@ -167,6 +171,8 @@ namespace Hive.InAppPurchases
 
         public static void PurchaseProduct(InAppProduct product, string payload, EventHandler<InAppEventArgs> callback)
         {
+            if (Offline(callback))
+                return;
             Store.PurchaseProduct(product, payload, (sender, args) =>
             {
                 if (args.Succeeded)
@@ -178,6 +184,8 @@ namespace Hive.InAppPurchases
 
         public static void RestorePurchases(EventHandler<InAppEventArgs> callback)
         {
+            if (Offline(callback))
+                return;
             Store.RestorePurchases(_registered, (sender, args) =>
             {
                 if (args.Succeeded && args.Products != null)
@@ -193,6 +201,19 @@ namespace Hive.InAppPurchases
             Debug.Log("Store: " + _registered.Length + " products registered");
             if (RequestProductsDataOnStartup)
                 RequestProductsData(_registered, null);
+        }
+
+        /// <summary>
+        /// Offline the store cannot be reached: the request answers Failed at once.
+        /// </summary>
+        private static bool Offline(EventHandler<InAppEventArgs> callback)
+        {
+            if (Application.internetReachability != NetworkReachability.NotReachable)
+                return false;
+            Debug.Log("Store: cannot connect (offline)");
+            if (callback != null)
+                callback(Store, new InAppEventArgs(InAppResultCodes.Failed, "cannot connect to the store"));
+            return true;
         }
 
         private static void ActivateSubscriptions(IEnumerable<InAppProduct> products)

@@ -223,4 +223,17 @@ public class AdsTests : GameTest
         Assert.Equal((money + paid, income + paid, paid > 0 ? 1 : 0), (GameSession.Current.Money, Player.Instance.TotalMoneyIncome, GameSession.Current.FreeMoneyUsed));
         Assert.Equal(available ? "Ads: rewarded video '" + (plane ? "gameplay_ads_plane" : "gameplay_video_button") + "' played to the end" : "", ads);
     }
+
+    [Fact]
+    public void Offline_video_pays_nothing_until_online()
+    {
+        StartGame();
+        int money = GameSession.Current.Money;
+        EngineLoop.SetInternetReachability(NetworkReachability.NotReachable);
+        Tap("+$150,000", 3f);
+        Assert.Equal(money, GameSession.Current.Money);
+        EngineLoop.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+        Tap("+$150,000", 3f);
+        Assert.Equal(money + GameConst.VUNGLE_BONUS, GameSession.Current.Money);
+    }
 }

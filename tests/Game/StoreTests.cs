@@ -292,6 +292,16 @@ public class StoreTests : GameTest
     }
 
     [Fact]
+    public void Offline_restore_shows_the_failed_message()
+    {
+        Start();
+        EngineLoop.SetInternetReachability(NetworkReachability.NotReachable);
+        Tap("settings");
+        Tap("restore purchases");
+        Assert.Contains("The transaction was cancelled.", Texts());
+    }
+
+    [Fact]
     public void Resume_gives_the_vip_reward_once_a_utc_day_and_the_second_day_reward_once()
     {
         Start();
