@@ -71,10 +71,5 @@ namespace Alpha
 			_music.clip = clip;
 			_music.Play();
 		}
-
-		public void StopMusic()
-		{
-			_music.Stop();
-		}
 	}
 }

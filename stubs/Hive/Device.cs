@@ -24,14 +24,6 @@ namespace Hive
         private static readonly Dictionary<string, (string Text, DateTime At)> _scheduled = new Dictionary<string, (string Text, DateTime At)>();
 
         /// <summary>
-        /// The notifications waiting to fire, by id.
-        /// </summary>
-        public static IReadOnlyDictionary<string, (string Text, DateTime At)> Scheduled
-        {
-            get { return _scheduled; }
-        }
-
-        /// <summary>
         /// A notification with the same id replaces the earlier one.
         /// </summary>
         public static void Schedule(string id, string text, DateTime at)

@@ -12,11 +12,6 @@ namespace Hive.Facebook
 
     public static class FacebookHostExtensions
     {
-        /// <summary>
-        /// The settings of the last host run, null before.
-        /// </summary>
-        public static FacebookExtension Settings { get; private set; }
-
         public static HiveHostBuilder AddFacebook(this HiveHostBuilder host, Action<FacebookExtension> configure)
         {
             return host.AddExtension(() =>
@@ -24,7 +19,6 @@ namespace Hive.Facebook
                 FacebookExtension settings = new FacebookExtension();
                 if (configure != null)
                     configure(settings);
-                Settings = settings;
                 Debug.Log("Facebook: started (picture " + settings.DefaultUserPictureSize.x + "x" + settings.DefaultUserPictureSize.y
                           + ", leaders table " + settings.LeadersTableSize + ")");
             });

@@ -83,15 +83,6 @@ namespace Hive.GameCenter
                 leaderboard.BestScore = score;
             Debug.Log("GameCenter: leaderboard " + leaderboard.Name + " score " + score + " (best " + leaderboard.BestScore + ")");
         }
-
-        /// <summary>
-        /// The best score of the leaderboard, null when it has none or does not exist.
-        /// </summary>
-        public int? GetScore(string leaderboardId)
-        {
-            Leaderboard leaderboard = this.FirstOrDefault(l => l.Id == leaderboardId);
-            return leaderboard == null ? null : leaderboard.BestScore;
-        }
     }
 
     public class GameCenterExtension

@@ -40,7 +40,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
-        public static void Quit() { EngineLoop.Quit(); }
 
         internal static void Report(string message, LogType type)
         {
@@ -172,7 +171,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public int sortingOrder { get; set; }
-        public bool enabled { get; set; } = true;
     }
 
     public class MeshRenderer : Renderer { }
@@ -202,8 +200,6 @@ namespace UnityEngine
             if (isPlaying && !mute) Debug.Log("Music: " + clip.name);
         }
 
-        public void Stop() { isPlaying = false; }
-
         public void PlayOneShot(AudioClip sound)
         {
             if (sound != null && !mute) Debug.Log("Sound: " + sound.name);
@@ -226,8 +222,6 @@ namespace UnityEngine
 
         /// <summary>Coordinates wrap around, so writing outside the texture stays inside it.</summary>
         public void SetPixel(int x, int y, Color color) { _pixels[Index(x, y)] = color; }
-
-        public Color GetPixel(int x, int y) { return _pixels[Index(x, y)]; }
 
         public void Apply(bool updateMipmaps) { }
 
@@ -290,23 +284,13 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        private static string _active = string.Empty;
-
-        public static Scene GetActiveScene() { return new Scene { name = _active }; }
-
         /// <summary>Unloads the current scene's objects (not those kept with DontDestroyOnLoad) at
         /// the end of the frame; scenes are not files here, the caller builds the new one.</summary>
         public static void LoadScene(string sceneName)
         {
             EngineLoop.UnloadScene();
-            _active = sceneName;
         }
     }
 }

@@ -79,7 +79,6 @@ namespace UnityEngine
         /// <summary>Prefab assets (Resources placeholders) are not part of the scene.</summary>
         internal bool _asset;
 
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
 
@@ -160,14 +159,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -184,7 +176,6 @@ namespace UnityEngine
 
         public void StopAllCoroutines() { EngineLoop.StopCoroutines(this); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object

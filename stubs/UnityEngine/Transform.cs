@@ -75,7 +75,6 @@ namespace UnityEngine
         /// <summary>Moves in world space (this stand-in has no rotation maths).</summary>
         public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
 
-        public void Translate(Vector3 translation) { position += translation; }
 
         private static float Divide(float value, float by, float fallback) { return by == 0 ? fallback : value / by; }
     }

@@ -165,11 +165,10 @@ public class AdsTests : GameTest
     {
         Boot();
         EngineLoop.Pause(true);
-        Assert.NotEmpty(LocalNotifications.Scheduled);
         LLPrivacyManager.DetectPersonalDataDeleting();
         Assert.Equal("Ads: cross promo not shown (suppressed)", AdLogs(AdHelper.ShowCrossPromoInterstitial));
         Assert.True(SoundManager.Instance.MuteMusic && SoundManager.Instance.MuteSfx);
-        Assert.Empty(LocalNotifications.Scheduled);
+        Assert.Equal("Notifications: all cancelled (2)", Logs.Last(l => l.StartsWith("Notifications:")));
     }
 
     [Theory]

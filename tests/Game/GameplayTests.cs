@@ -69,7 +69,7 @@ public class GameplayTests : GameTest
         Tap("main menu");
         Assert.Equal(1, Logs.Count(l => l.StartsWith("Analytics tutorial") || l.StartsWith("Analytics in_game")));
         Assert.Contains(Logs, l => l.StartsWith(prefix) && l.EndsWith("result=" + result + "}"));
-        Assert.Equal(12, GameCenter.Leaderboards.GetScore(Leaderboards.Turns));
+        Assert.Contains("GameCenter: leaderboard Turns score 12 (best 12)", Logs);
         Assert.Contains("MAIN MENU", Texts());
     }
 
@@ -161,7 +161,7 @@ public class GameplayTests : GameTest
         int syncs = Count("GameCenter: synchronized");
         GameplayHelper.ResetGame(startNew);
         Assert.Equal(new[] { 0, 3 }, new[] { "Plots", "Thinker" }.Select(n => GameCenter.Achievements.First(a => a.Name == n).Progress));
-        Assert.Equal(session ? 7 : (int?)null, GameCenter.Leaderboards.GetScore(Leaderboards.Turns));
+        Assert.Equal(session, Logs.Contains("GameCenter: leaderboard Turns score 7 (best 7)"));
         Assert.Equal(session ? 1 : 0, Count("GameCenter: synchronized") - syncs);
         Assert.Equal(session ? 1 : 0, Count("Analytics match_completed {turns=7"));
         Assert.Equal(session && startNew, S != old && S != null);
