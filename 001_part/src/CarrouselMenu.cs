@@ -136,7 +136,7 @@ namespace Alpha
 			side.size = size;
 			tap.Tapped += delegate
 			{
-				if (UserInteractive)
+				if (UserInteractive && SceneController.Instance.DialogsPool.TapReaches(this))
 				{
 					SetSelection(Selection + direction);
 					Place(true);

@@ -43,6 +43,16 @@ namespace Alpha
 			}
 		}
 
+		/// <summary>
+		/// Whether a tap on the part reaches it: while a dialog is up, only the top dialog's parts
+		/// take taps.
+		/// </summary>
+		public bool TapReaches(Component part)
+		{
+			BaseAnimationDialog dialog = CurrentDialog;
+			return dialog == null || part.transform.IsChildOf(dialog.transform);
+		}
+
 		private void Awake()
 		{
 			GameObject camera = new GameObject("DialogsCamera");

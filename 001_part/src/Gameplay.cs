@@ -250,6 +250,8 @@ public class Gameplay : MonoBehaviour
 		sprite.Load("Atlases/Gameplay/Gameplay", "AdsPlane");
 		_adsPlane.TapGesture.Tapped += delegate
 		{
+			if (!SceneController.Instance.DialogsPool.TapReaches(_adsPlane))
+				return;
 			DestroyAdsPlane();
 			ShowRewardedVideo("gameplay_ads_plane");
 		};

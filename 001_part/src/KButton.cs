@@ -136,12 +136,12 @@ namespace Alpha
 		}
 
 		/// <summary>
-		/// Handles a tap: plays ClickDefaultSfx and raises OnPressed, unless locked. While touch is
-		/// off (SceneController.TouchEnabled) no tap arrives at all.
+		/// Handles a tap: plays ClickDefaultSfx and raises OnPressed, unless locked or behind a
+		/// dialog. While touch is off (SceneController.TouchEnabled) no tap arrives at all.
 		/// </summary>
 		protected virtual void Press()
 		{
-			if (Locked)
+			if (Locked || !SceneController.Instance.DialogsPool.TapReaches(this))
 			{
 				return;
 			}

@@ -25,6 +25,8 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return _children[index]; }
 
+        public bool IsChildOf(Transform parent) { return this == parent || _parent != null && _parent.IsChildOf(parent); }
+
         public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
         /// <summary>By default the world position, rotation and scale are kept, as in Unity.</summary>
