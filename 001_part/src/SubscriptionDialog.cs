@@ -48,6 +48,10 @@ public class SubscriptionDialog : BaseAnimationDialog
 	private KSprite _logo;
 	private StackPanel _description;
 	private KSpriteButton _closeButton;
+	/// <summary>
+	/// What a tap on the close button does; the back key does the same.
+	/// </summary>
+	private EventHandler _closePressed;
 	private StackPanel _subsLink;
 	private KText _terms;
 	private StackPanel _policyLinks;
@@ -129,6 +133,22 @@ public class SubscriptionDialog : BaseAnimationDialog
     /// True from Load until the close button or DelayedClose reports the close.
     /// </summary>
     public static bool Shown { get; private set; }
+
+    /// <summary>
+    /// The back key does what the close button does, and nothing while a tap on the close button
+    /// would not arrive (the button hidden, or touch off).
+    /// </summary>
+    public override Action OnBackButtonPressed
+    {
+        get
+        {
+            if (!_closeButton.gameObject.activeInHierarchy || !SceneController.Instance.TouchEnabled)
+            {
+                return null;
+            }
+            return () => _closePressed(_closeButton, EventArgs.Empty);
+        }
+    }
 
     public override void Load()
     {
@@ -551,7 +571,7 @@ public class SubscriptionDialog : BaseAnimationDialog
         _closeButton.NormalSpritePath = "CloseButton";
         // Closing sends the analytics event first, so a plain close reports result "closed" and a
         // close after a purchase reports nothing new because the event was already sent.
-        _closeButton.OnPressed += (sender, e) =>
+        _closeButton.OnPressed += _closePressed = (sender, e) =>
         {
 			SendAnalytics();
 			if (_startupSubscription)

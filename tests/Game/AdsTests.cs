@@ -13,7 +13,7 @@ public class AdsTests : GameTest
 {
     private void StartGame()
     {
-        Boot(2f);
+        Boot(4f);
         Back();
         Tap("play");
     }

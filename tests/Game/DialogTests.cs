@@ -11,4 +11,17 @@ public class DialogTests : GameTest
         Tap("play");
         Assert.Null(Object.FindObjectOfType<Gameplay>());
     }
+
+    [Fact]
+    public void Back_on_the_launch_offer_does_what_its_close_button_does_once_it_shows()
+    {
+        Boot();
+        Back();
+        Assert.NotNull(Object.FindObjectOfType<SubscriptionDialog>());
+        Wait(2);
+        Back();
+        Assert.False(SubscriptionDialog.Shown);
+        Assert.Contains("Analytics startup_subscription_dialog {step=skip}", Logs);
+        Assert.Contains(Logs, l => l.StartsWith("Analytics vip_screen_is_used "));
+    }
 }

@@ -15,7 +15,7 @@ public class GameplayTests : GameTest
     static int[] Reps() { return Enumerable.Range(0, 6).Select(i => S.Factions[i].Reputation).ToArray(); }
     static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
     int Count(string prefix) { return Logs.Count(l => l.StartsWith(prefix)); }
-    void Play() { Boot(2f); Back(); MMGeneralPage.StartGame(); Wait(1f); }
+    void Play() { Boot(4f); Back(); MMGeneralPage.StartGame(); Wait(1f); }
     static void Answer(string tap) { Wait(1f); if (tap == null) Back(); else Tap(tap); }
 
     [Fact]

@@ -18,7 +18,7 @@ public class MenuTests : GameTest
     static MMPage Page { get { return UnityEngine.Object.FindObjectOfType<MainMenuController>().CurrentPage; } }
     static GameCenterAchievement Ach(string name) { return GameCenter.Achievements.First(a => a.Name == name); }
 
-    void Open(string button) { Boot(); Back(); Tap(button); }
+    void Open(string button) { Boot(4); Back(); Tap(button); }
 
     public override void Dispose() { Environment.SetEnvironmentVariable(Url, null); base.Dispose(); }
 
@@ -27,7 +27,7 @@ public class MenuTests : GameTest
     [InlineData("settings", "SETTINGS")]
     public void Menu_page_has_header_on_top_back_at_bottom_and_returns_to_general(string button, string header)
     {
-        Boot(); Back();
+        Boot(4); Back();
         Tap(button, 0.1f);
         Assert.False(SceneController.Instance.TouchEnabled);
         Wait(1);
@@ -48,7 +48,7 @@ public class MenuTests : GameTest
     [InlineData("fr-FR", null, 0)]
     public void Options_page_puts_the_selector_on_the_saved_languages_flag(string language, string flag, int selection)
     {
-        Boot(); Back();
+        Boot(4); Back();
         Player.Instance.Language = language;
         Tap("settings");
         var flags = Field<CarrouselListBox>(Page, "_languages");
@@ -139,7 +139,7 @@ public class MenuTests : GameTest
     [Fact]
     public void Statistics_page_shows_every_counter_and_ticking_play_time()
     {
-        Boot(); Back();
+        Boot(4); Back();
         string[] stats = { "TotalTurns", "LongestRule", "TotalMoneySpend", "TotalMoneyIncome", "ConsulUsed", "Revolutions", "PlotsRemoved", "YesAnswers", "NoAnswers", "AllAudienceCount", "WarningsCount", "GoldCrossGained", "TotalJails", "TotalBribes", "PopularPassionsAccepted", "PopularPassionsDeclined", "SecurityHired", "SecurityKilled", "WarsVictored", "WarsDefeated", "Plagues", "Cataclysms" };
         for (int i = 0; i < stats.Length; i++) typeof(Player).GetProperty(stats[i]).SetValue(Player.Instance, (i + 1) * 1000);
         AchievementProgress.IncreaseBy("Adored", 1);
@@ -165,7 +165,7 @@ public class MenuTests : GameTest
     [InlineData("back", null, DialogResult.Cancel)]
     public void Use_consul_dialog_answers_by_its_buttons(string how, string sfx, DialogResult expected)
     {
-        Boot(); Back();
+        Boot(4); Back();
         var answers = new List<DialogResult>();
         var dialog = UseConsulDialog.Show(answers.Add, sfx);
         SceneController.Instance.DialogsPool.ShowDialog(dialog);
@@ -210,7 +210,7 @@ public class MenuTests : GameTest
     [Fact]
     public void Spending_to_the_target_gains_BudgetMaster_and_offers_to_share_it()
     {
-        Boot(); Back();
+        Boot(4); Back();
         GameSession.Current.MoneySpend += 4000000;
         Wait(1);
         Assert.False(Ach("BudgetMaster").Gained);
@@ -239,7 +239,7 @@ public class MenuTests : GameTest
     [Fact]
     public void A_new_game_resets_the_session_achievements_not_gained()
     {
-        Boot(); Back();
+        Boot(4); Back();
         AchievementProgress.IncreaseBy("SayNo", 3);
         AchievementProgress.IncreaseBy("Traitor", 1);
         AchievementProgress.IncreaseBy("Thinker", 3);

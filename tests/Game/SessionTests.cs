@@ -12,7 +12,7 @@ public class SessionTests : GameTest
     private void Launch(bool relaunch = false)
     {
         if (relaunch) { EngineLoop.Reset(); StaticState.Reset(); }
-        Boot(2f);
+        Boot(4f);
         Back();
     }
 
