@@ -28,7 +28,7 @@ namespace Alpha
 
 		/// <summary>
 		/// The parts that animate in and out; the flag marks the ones that pop in on their own
-		/// (scale from zero), the others fade in.
+		/// (scale from zero to full size), the others fade in.
 		/// </summary>
 		protected Dictionary<ITarget, bool> _targets;
 
@@ -42,10 +42,10 @@ namespace Alpha
 		protected AudioClip openSfx;
 
 		/// <summary>
-		/// Scale and alpha of each part when fully shown: taken before the first animation, and again
-		/// when an opened dialog animates out (its parts may have changed meanwhile).
+		/// Alpha of each part when fully shown: taken before the first animation, and again when an
+		/// opened dialog animates out (its parts may have changed meanwhile).
 		/// </summary>
-		private Dictionary<ITarget, KeyValuePair<Vector3, float>> _shownLook;
+		private Dictionary<ITarget, float> _shownLook;
 
 		private bool _opened;
 		private bool _closed;
@@ -98,19 +98,19 @@ namespace Alpha
 		{
 			SceneController.Instance.TouchEnabled = false;
 			SoundManager.Instance.PlaySfx(openSfx);
-			foreach (KeyValuePair<ITarget, KeyValuePair<Vector3, float>> part in ShownLook)
+			foreach (KeyValuePair<ITarget, float> part in ShownLook)
 			{
 				if (Pops(part.Key))
 				{
 					part.Key.Scale = Vector3.zero;
-					Run(part.Key, new Sequence(new Delay(PopDelay), new EaseBackOut(new ScaleTo(part.Value.Key, FadeTime))));
+					Run(part.Key, new Sequence(new Delay(PopDelay), new EaseBackOut(new ScaleTo(1f, FadeTime))));
 				}
 				else
 				{
 					Color color = part.Key.Color;
 					color.a = 0f;
 					part.Key.Color = color;
-					Run(part.Key, new OpacityTo(part.Value.Value, FadeTime));
+					Run(part.Key, new OpacityTo(part.Value, FadeTime));
 				}
 			}
 			Then(PopDelay + FadeTime, () =>
@@ -137,7 +137,7 @@ namespace Alpha
 				_shownLook = null;
 			}
 			SceneController.Instance.TouchEnabled = false;
-			foreach (KeyValuePair<ITarget, KeyValuePair<Vector3, float>> part in ShownLook)
+			foreach (KeyValuePair<ITarget, float> part in ShownLook)
 			{
 				Run(part.Key, Pops(part.Key) ? (BaseTween)new EaseBackIn(new ScaleTo(0f, FadeTime)) : new OpacityTo(0f, FadeTime));
 			}
@@ -176,22 +176,22 @@ namespace Alpha
 			AnimateOut(CloseBehavior.Destroy);
 		}
 
-		private Dictionary<ITarget, KeyValuePair<Vector3, float>> ShownLook
+		private Dictionary<ITarget, float> ShownLook
 		{
 			get
 			{
 				if (_shownLook == null)
 				{
-					_shownLook = new Dictionary<ITarget, KeyValuePair<Vector3, float>>();
+					_shownLook = new Dictionary<ITarget, float>();
 					if (_back != null)
 					{
-						_shownLook[_back] = new KeyValuePair<Vector3, float>(_back.Scale, _back.Color.a);
+						_shownLook[_back] = _back.Color.a;
 					}
 					if (_targets != null)
 					{
 						foreach (ITarget part in _targets.Keys)
 						{
-							_shownLook[part] = new KeyValuePair<Vector3, float>(part.Scale, part.Color.a);
+							_shownLook[part] = part.Color.a;
 						}
 					}
 				}
