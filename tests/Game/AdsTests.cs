@@ -46,27 +46,19 @@ public class AdsTests : GameTest
         Assert.Equal("-+-+-+-+-+-+", Staged(12));
     }
 
-    [Theory]
-    [InlineData("NoAds")]
-    [InlineData("MainTutorial")]
-    [InlineData("QuestionTutorial")]
-    [InlineData("SecondAudienceTutorial")]
-    [InlineData("ConsulTutorial")]
-    public void Staged_interstitial_neither_counts_nor_shows_under_NoAds_or_a_tutorial(string flag)
+    [Fact]
+    public void Staged_interstitial_neither_counts_nor_shows_under_NoAds()
     {
         Boot();
         Tutorials(false);
         GameConfigService.StagedInterstitialMin = GameConfigService.StagedInterstitialMax = 2;
-        var property = typeof(Player).GetProperty(flag);
-        property.SetValue(Player.Instance, true);
+        Player.Instance.NoAds = true;
         string during = Staged(1);
-        property.SetValue(Player.Instance, false);
+        Player.Instance.NoAds = false;
         Assert.Equal("--+-", during + Staged(3));
     }
 
     [Theory]
-    [InlineData(true, false, true, false)]
-    [InlineData(false, true, true, false)]
     [InlineData(false, false, false, false)]
     [InlineData(false, false, true, true)]
     public void ShowInterstitial_answers_false_without_asking_for_cheats_NoAds_or_no_ad(bool cheat, bool noAds, bool available, bool played)

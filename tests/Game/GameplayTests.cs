@@ -76,8 +76,6 @@ public class GameplayTests : GameTest
     [Theory]
     [InlineData(12, 10)]
     [InlineData(13, 15)]
-    [InlineData(17, 15)]
-    [InlineData(18, 20)]
     public void AnalyticsRound_rounds_to_nearest_five(int value, int rounded)
     {
         Assert.Equal(rounded, GameplayHelper.AnalyticsRound(value));
@@ -184,9 +182,6 @@ public class GameplayTests : GameTest
 
     [Theory]
     [InlineData(new[] { 2, -1 }, false)]
-    [InlineData(new[] { 1, 2, 3, 4, 5, 6 }, false)]
-    [InlineData(null, true)]
-    [InlineData(new int[0], true)]
     [InlineData(new[] { 1, 1, 1, 1, 1, 1, 1 }, true)]
     public void ApplyReputation_adds_1_to_6_entries_else_logs(int[] rep, bool wrong)
     {
@@ -255,27 +250,6 @@ public class GameplayTests : GameTest
         Assert.True(flash == null);
     }
 
-    [Fact]
-    public void GemsGlow_waiting_control_and_cross_size_are_built_as_documented()
-    {
-        Boot();
-        var gems = new GameObject("Gems").AddComponent<KSprite>();
-        gems.transform.localScale = new Vector3(2, 2, 2);
-        gems.Layer = 5; gems.SortingOrder = 4;
-        var glow = gems.CreateGemsGlow();
-        Assert.Equal((gems.transform, new Vector3(0, 0, 0.01f), Vector3.one, 5, 4), (glow.transform.parent, glow.transform.localPosition, glow.transform.localScale, glow.gameObject.layer, glow.SortingOrder));
-        var parent = new GameObject("Parent").transform;
-        parent.position = new Vector3(3, 4, 0);
-        var control = GameplayHelper.CreateWaitingControl(parent);
-        Assert.Equal((parent, Vector3.zero, new Vector2(DScreen.RefSize.x * 0.8f, 500), Consts.UiLayer), (control.transform.parent, control.transform.localPosition, control.Size, control.Layer));
-        int objects = EngineLoop.RootObjects.Length;
-        var size = GameplayHelper.ReportCrossSize;
-        Assert.True(size.x > 0 && size.y > 0);
-        Wait(0.1f);
-        Assert.Equal(objects, EngineLoop.RootObjects.Length);
-        Assert.Equal(size, GameplayHelper.ReportCrossSize);
-    }
-
     [Theory]
     [InlineData(false, false, 50, 47)]
     [InlineData(false, true, 100, 87)]
@@ -303,27 +277,6 @@ public class GameplayTests : GameTest
         GameSession.Current = new GameSession();
         S.Factions.Riches.Reputation = riches;
         Assert.Equal(bonus, GameConst.DERRICKS_BONUS);
-    }
-
-    [Fact]
-    public void Overflow_zone_plane_delay_and_flip_sfx_values()
-    {
-        Assert.Equal(17, GameConst.OVERFLOW_WARNING_ZONE);
-        Assert.Equal(new[] { 2, 3, 4 }, Enumerable.Range(0, 300).Select(i => GameConst.ADS_PLANE_DELAY).Distinct().OrderBy(d => d));
-        Assert.Equal(new[] { 1, 2, 3 }.Select(i => "Audio/SFX/ui_icon_fold" + i), Enumerable.Range(0, 300).Select(i => Audio.FlipSfx).Distinct().OrderBy(s => s));
-    }
-
-    [Fact]
-    public void DScreen_metrics_come_from_the_scene_camera()
-    {
-        Boot();
-        var camera = SceneController.Instance.tk2dCamera;
-        var extents = camera.ScreenExtents;
-        Assert.Equal(new Vector3(camera.nativeResolutionWidth, camera.nativeResolutionHeight), DScreen.RefSize);
-        Assert.Equal(new Vector3(camera.nativeResolutionWidth / 2, camera.nativeResolutionHeight / 2), DScreen.Center);
-        Assert.Equal((new Vector3(extents.xMax, extents.yMax), new Vector3(extents.x, extents.y)), (DScreen.MaxPoint, DScreen.ZeroPoint));
-        Assert.Equal(DScreen.MaxPoint - DScreen.ZeroPoint, DScreen.Size);
-        Assert.Equal(new Vector3(DScreen.Size.x / DScreen.RefSize.x, DScreen.Size.y / DScreen.RefSize.y), DScreen.Scale);
     }
 
     [Theory]

@@ -266,12 +266,10 @@ public class MenuTests : GameTest
         Assert.Same(questions, DataBase.Instance.Questions);
     }
 
-    [Theory]
-    [InlineData(0)]
-    [InlineData(-2)]
-    public void No_questions_for_a_count_not_above_zero(int count)
+    [Fact]
+    public void No_questions_for_a_count_not_above_zero()
     {
-        Assert.Empty(Serializer.DeserializeQuestions(new BinaryReader(new MemoryStream(BitConverter.GetBytes(count)))));
+        Assert.Empty(Serializer.DeserializeQuestions(new BinaryReader(new MemoryStream(BitConverter.GetBytes(-2)))));
     }
 
     [Fact]

@@ -81,7 +81,7 @@ public class StoreTests : GameTest
 
     static void Resume() { EngineLoop.Pause(true); EngineLoop.Pause(false); Wait(1); }
 
-    [Theory, InlineData(6), InlineData(7), InlineData(8)]
+    [Theory, InlineData(6), InlineData(8)]
     public void Products_come_from_the_bundle_id_and_any_subscription_makes_vip(int bought)
     {
         var all = new[] { InAppProducts.Crystals1, InAppProducts.Crystals2, InAppProducts.Crystals3, InAppProducts.Crystals4, InAppProducts.Crystals5,

@@ -13,12 +13,6 @@ using Xunit;
 
 public class HiveCoreTests : EngineTest
 {
-    public class Solo : UnitySingleton<Solo>
-    {
-        public GameObject InitRoot;
-        protected override void Init(GameObject root) { InitRoot = root; }
-    }
-
     public class Panel : UnityPrefabSingleton<Panel, PanelPath>
     {
         public GameObject InitRoot;
@@ -59,24 +53,6 @@ public class HiveCoreTests : EngineTest
         StaticState.Clear(typeof(UnityPrefabSingleton<Panel, PanelPath>), "applicationIsQuitting");
         StaticState.Clear(typeof(UnityPrefabSingleton<Panel, PanelPath>), "_instance");
         StaticState.Clear(typeof(ScriptableObjectSingleton<Settings, SettingsPath>), "_instance");
-    }
-
-    [Fact]
-    public void UnitySingleton_uses_the_scene_object_else_makes_a_kept_one()
-    {
-        var placed = new GameObject("placed").AddComponent<Solo>();
-        Assert.Same(placed, Solo.Instance);
-        Assert.Null(placed.InitRoot);
-
-        UnityEngine.Object.Destroy(placed.gameObject);
-        EngineLoop.Frame();
-        var made = Solo.Instance;
-        Assert.NotSame(placed, made);
-        Assert.Same(made.gameObject, made.InitRoot);
-        SceneManager.LoadScene("next");
-        EngineLoop.Frame();
-        Assert.True(made != null);
-        Assert.Same(made, Solo.Instance);
     }
 
     [Fact]

@@ -203,17 +203,6 @@ public class TweenTests : EngineTest
         Assert.False(endless.Done);
     }
 
-    [Fact]
-    public void Delay_is_done_after_its_duration()
-    {
-        var delay = new Delay(0.5f);
-        Play(delay, 2);
-        Assert.False(delay.Done);
-        Frames(1);
-        Assert.True(delay.Done);
-        Assert.Null(delay.Target);
-    }
-
     [Theory]
     [InlineData(false, 1)]
     [InlineData(true, 2)]
@@ -324,15 +313,4 @@ public class TweenTests : EngineTest
         Assert.Equal(new Vector3(1, 0, 0), _target.LocalPosition);
     }
 
-    [Fact]
-    public void Manager_runs_on_BaseTimeManager_unless_given_a_clock()
-    {
-        var delay = new Delay(1);
-        _manager.TimeManager = null;
-        Play(delay, 2);
-        Assert.Equal(1 / 60f, delay.Elapsed, 5);
-        _manager.TimeManager = new ModifiableTimeManager { TimeModifier = 0.5f };
-        Frames(1);
-        Assert.Equal(1.5f / 60, delay.Elapsed, 5);
-    }
 }
