@@ -155,8 +155,8 @@ public class AppDelegate : AppDelegateBase
 
 	/// <summary>
 	/// Runs after the host starts. It disables ads again if they are owned, drops the splash,
-	/// applies sound settings, starts the remote config service, then restores the saved session
-	/// and quests.
+	/// applies sound settings, starts the remote config service (and shows the interstitial it may
+	/// ask for at launch), then restores the saved session and quests.
 	/// </summary>
 	void HiveFoundation_Launch()
 	{
