@@ -1,4 +1,5 @@
-// Stand-in for the Facebook module: AddFacebook keeps its settings; nothing is sent anywhere.
+// Stand-in for the Facebook module: AddFacebook only says it started, with its settings; nothing
+// is sent anywhere.
 using System;
 using UnityEngine;
 
