@@ -216,10 +216,12 @@ public class Gameplay : MonoBehaviour
 	/// <summary>
 	/// Asks the first question of the database not yet answered in this session; with none left the
 	/// game ends. The question stays on the game screen, not in the dialogs pool, so the consul
-	/// button can be used while it is up.
+	/// button can be used while it is up; one already up stays as it is.
 	/// </summary>
 	private void AskQuestion()
 	{
+		if (_question != null)
+			return;
 		var session = GameSession.Current;
 		_question = DataBase.Instance.Questions.Find(q => !session.RemovedQuestions.Contains(q.Id));
 		if (_question == null)
@@ -238,17 +240,21 @@ public class Gameplay : MonoBehaviour
 	private void ShowQuestion()
 	{
 		var question = _question;
-		SerializableValue advised;
-		bool advice = GameSession.Current.StateValues.TryGetValue("Advice", out advised) && (int)advised == question.Id;
-		_questionDialog = Dialogs.QuestionDialog(question, advice, res => OnAnswered(question, res == DialogResult.Positive));
+		_questionDialog = Dialogs.QuestionDialog(question, IsAdvised(question), res => OnAnswered(question, res == DialogResult.Positive));
 		_questionDialog.transform.parent = transform;
 		_questionDialog.transform.localPosition = new Vector3(DScreen.Center.x, DScreen.Center.y, -10f);
 		_questionDialog.AnimateIn();
 	}
 
+	private static bool IsAdvised(Question question)
+	{
+		SerializableValue advised;
+		return GameSession.Current.StateValues.TryGetValue("Advice", out advised) && (int)advised == question.Id;
+	}
+
 	/// <summary>
-	/// The answer is paid from the treasury as spending, may leave its mark, counts a day and opens
-	/// its report.
+	/// The answer is paid from the treasury as spending, may leave its mark, counts a day and the
+	/// lifetime statistics and opens its report.
 	/// </summary>
 	private void OnAnswered(Question question, bool isPositive)
 	{
@@ -261,18 +267,24 @@ public class Gameplay : MonoBehaviour
 		Player.Instance.TotalMoneySpend += answer.Cost;
 		GameplayHelper.SaveMark(answer.Mark);
 		session.Turns++;
+		Player.Instance.TotalTurns++;
+		Player.Instance.AllAudienceCount++;
+		if (isPositive)
+			Player.Instance.YesAnswers++;
+		else
+			Player.Instance.NoAnswers++;
 		var report = new GameObject("Report").AddComponent<ReportControl>();
 		report.transform.parent = transform;
 		report.Load(answer, isPositive);
 	}
 
 	/// <summary>
-	/// With consuls left and a question up, offers to spend one; spent, the question shows how each
-	/// answer changes each faction's reputation.
+	/// With consuls left and a question up not yet advised, offers to spend one; spent, the question
+	/// shows how each answer changes each faction's reputation.
 	/// </summary>
 	private void UseConsul()
 	{
-		if (Player.Instance.Consul <= 0 || _question == null)
+		if (Player.Instance.Consul <= 0 || _question == null || IsAdvised(_question))
 			return;
 		var question = _question;
 		SceneController.Instance.DialogsPool.ShowDialog(UseConsulDialog.Show(res =>

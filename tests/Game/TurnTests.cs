@@ -45,6 +45,27 @@ public class TurnTests : GameTest
     }
 
     [Fact]
+    public void Answers_count_the_lifetime_days_yes_and_no_answers_and_audiences()
+    {
+        Play();
+        Tap("Buy the tanks");
+        Tap("OK");
+        Tap("Let them buy it");
+        Assert.Equal((2, 1, 1, 2), (P.TotalTurns, P.YesAnswers, P.NoAnswers, P.AllAudienceCount));
+    }
+
+    [Fact]
+    public void A_report_closed_while_a_question_is_up_leaves_that_one_question_on_screen()
+    {
+        Play();
+        GameplayHelper.ShowWarVictoryDialog();
+        Wait(1f);
+        Tap("OK");
+        Tap("OK");
+        Assert.Single(Texts(), t => t == Tanks);
+    }
+
+    [Fact]
     public void With_no_question_left_the_game_ends_on_the_result_screen()
     {
         Play();
@@ -80,6 +101,17 @@ public class TurnTests : GameTest
         Assert.Equal((2, 1), (P.Consul, P.ConsulUsed));
         Assert.Contains("2", Texts());
         Assert.Contains(Texts(), t => t.StartsWith(Tanks) && t.EndsWith("The old ones will do: Army -2, Liberals +1, People 0, Police 0, Riches 0, Church 0"));
+    }
+
+    [Fact]
+    public void An_advised_question_offers_no_second_consul()
+    {
+        Play();
+        Tap(Gameplay.Instance.ConsulButton);
+        Tap("-1");
+        Tap(Gameplay.Instance.ConsulButton);
+        Assert.DoesNotContain("-1", Texts());
+        Assert.Equal(2, P.Consul);
     }
 
     [Theory]
