@@ -229,14 +229,14 @@ public class GameSession : ISerializable
 	}
 
 	/// <summary>
-	/// Seconds left until the coin bundle offer timestamp (local time), never negative: a stamp 90
-	/// seconds ahead gives 90, and a past one gives 0.
+	/// Seconds left until the coin bundle offer timestamp, never negative: a stamp 90 seconds ahead
+	/// gives 90, and a past one gives 0. Both times are compared in UTC.
 	/// </summary>
 	public float GetCoinsBundleSaleTime()
 	{
 		float seconds = 0f;
-		DateTime now = Player.Instance.SafeUtcNow.ToLocalTime();
-		seconds = (float)Player.Instance.CoinsBundleOfferTimeStamp.Subtract(now).TotalSeconds;
+		DateTime now = Player.Instance.SafeUtcNow;
+		seconds = (float)Player.Instance.CoinsBundleOfferTimeStamp.ToUniversalTime().Subtract(now).TotalSeconds;
 		if (seconds < 0f)
 		{
 			seconds = 0f;
@@ -246,7 +246,7 @@ public class GameSession : ISerializable
 
 	public void ResetCoinsBundleSaleTime()
 	{
-		Player.Instance.CoinsBundleOfferTimeStamp = Player.Instance.SafeUtcNow.ToLocalTime();
+		Player.Instance.CoinsBundleOfferTimeStamp = Player.Instance.SafeUtcNow;
 	}
 
 	public void Save()

@@ -99,9 +99,10 @@ public class MMOptionsPage : MMPage
 				break;
 			}
 		}
-		// Arrows are drawn only when this test holds; otherwise the carousel ignores input. The
-		// left arrow reuses the same sprite, mirrored by an x scale of -1.
-		if (DScreen.Size.x < (float)_languages.DistanceStep * _languages[0].Size.x)
+		// Arrows are drawn only when the row of flags, DistanceStep apart, is wider than the
+		// screen; otherwise the carousel ignores input. The left arrow reuses the same sprite,
+		// mirrored by an x scale of -1.
+		if (DScreen.Size.x < (float)_languages.DistanceStep * _languages.Count)
 		{
 			KSprite rightArrow = new GameObject("rArrow").AddComponent<KSprite>();
 			rightArrow.transform.parent = base.transform;

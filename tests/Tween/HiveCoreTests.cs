@@ -7,6 +7,7 @@ using Hive.NativeToasts;
 using Hive.Serializers;
 using Hive.Singletons;
 using Hive.TimeUtils;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -136,11 +137,12 @@ public class HiveCoreTests : EngineTest
     public void Serializers_round_trip_a_colour_by_stream_and_by_string(bool bson)
     {
         var save = new Save { Name = "Ann", Score = 7, Tint = new Color(0.25f, 0.5f, 0.75f, 1) };
-        object serializer = bson ? new NewtonsoftBsonSerializer() : new NewtonsoftJsonSerializer();
+        object serializer = bson ? new NewtonsoftBsonSerializer() : new NewtonsoftJsonSerializer(new JsonSerializerSettings { Formatting = Formatting.Indented });
         var stream = new MemoryStream();
         ((IStreamSerializer)serializer).Serialize(stream, save);
         var byStream = (Save)((IStreamSerializer)serializer).Deserialize(new MemoryStream(stream.ToArray()), typeof(Save));
         var text = ((IStringSerializer)serializer).Serialize(save);
+        if (!bson) Assert.Equal(System.Text.Encoding.UTF8.GetString(stream.ToArray()), text);
         var byString = (Save)((IStringSerializer)serializer).Deserialize(text, typeof(Save));
         foreach (var copy in new[] { byStream, byString })
         {
@@ -151,13 +153,14 @@ public class HiveCoreTests : EngineTest
     }
 
     [Fact]
-    public void Toasts_need_a_started_Hive_and_reach_the_Android_class()
+    public void Toasts_need_a_started_Hive_and_off_Android_are_unsupported_and_show_nothing()
     {
         Assert.Throws<InvalidOperationException>(() => ToastsManager.ShowText("early"));
         HiveFoundation.CreateHost().BuildAndRun();
-        Assert.True(ToastsManager.Supported);
+        int logs = Logs.Count;
+        Assert.False(ToastsManager.Supported);
         ToastsManager.ShowText("Saved");
-        Assert.Contains("AndroidJavaClass org.hive.foundation.toasts.ToastsManager.showText(Saved)", Logs);
+        Assert.Equal(logs, Logs.Count);
     }
 
     [Fact]

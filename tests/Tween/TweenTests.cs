@@ -109,12 +109,12 @@ public class TweenTests : EngineTest
     [Fact]
     public void Jumps_arc_up_between_landings()
     {
-        Play(new JumpBy(new Vector3(4, 0, 0), 2, 1, 1), 2);
-        Assert.Equal(new Vector3(1, 1, 0), _target.LocalPosition);
+        Play(new JumpBy(new Vector3(4, 0, 4), 2, 1, 1), 2);
+        Assert.Equal(new Vector3(1, 1, 1), _target.LocalPosition);
         Frames(1);
-        Assert.Equal(new Vector3(2, 0, 0), _target.LocalPosition);
+        Assert.Equal(new Vector3(2, 0, 2), _target.LocalPosition);
         Frames(2);
-        Assert.Equal(new Vector3(4, 0, 0), _target.LocalPosition);
+        Assert.Equal(new Vector3(4, 0, 4), _target.LocalPosition);
 
         _target.LocalPosition = new Vector3(1, 1, 0);
         Play(new JumpTo(new Vector3(5, 1, 0), 1, 2, 1), 3);

@@ -30,7 +30,11 @@ namespace Hive
                     if (_instance == null)
                     {
                         HiveFoundation.AssertStarted();
+#if UNITY_ANDROID && !UNITY_EDITOR
                         _instance = new ToastsManager_Android();
+#else
+                        _instance = new ToastsManager_Dummy();
+#endif
                     }
                     return _instance;
                 }

@@ -42,10 +42,9 @@ namespace Tween
             var y = _height * 4 * frac * (1 - frac);
             y += _delta.y * f;
             var x = _delta.x * f;
-            // This write replaces the linear position set just above. Z gets the full delta at
-            // every step, not one scaled by f.
-            if (_space == Space.Self) _target.LocalPosition = _startValue + new Vector3(x, y, _delta.z);
-            else _target.Position = _startValue + new Vector3(x, y, _delta.z);
+            // This write replaces the linear position set just above.
+            if (_space == Space.Self) _target.LocalPosition = _startValue + new Vector3(x, y, _delta.z * f);
+            else _target.Position = _startValue + new Vector3(x, y, _delta.z * f);
         }
     }
 

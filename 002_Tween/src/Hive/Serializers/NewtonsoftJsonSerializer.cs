@@ -4,8 +4,8 @@ using Newtonsoft.Json;
 namespace Hive.Serializers
 {
     /// <summary>
-    /// Plain-text JSON counterpart of NewtonsoftBsonSerializer. The stream overloads get the colour
-    /// converter through CreateDefaultSerializer.
+    /// Plain-text JSON counterpart of NewtonsoftBsonSerializer. The stream and string overloads get
+    /// the settings and the colour converter through CreateDefaultSerializer.
     /// </summary>
     public class NewtonsoftJsonSerializer : NewtonsoftJsonSerializerBase, IStreamSerializer, IStringSerializer
     {
@@ -43,12 +43,19 @@ namespace Hive.Serializers
 
         public string Serialize(object value)
         {
-            return JsonConvert.SerializeObject(value);
+            using (var sw = new StringWriter())
+            {
+                CreateDefaultSerializer().Serialize(sw, value);
+                return sw.ToString();
+            }
         }
 
         public object Deserialize(string value, System.Type type)
         {
-            return JsonConvert.DeserializeObject(value, type, SerializerSettings);
+            using (var sr = new StringReader(value))
+            {
+                return CreateDefaultSerializer().Deserialize(sr, type);
+            }
         }
     }
 }
