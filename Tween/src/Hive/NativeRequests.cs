@@ -42,9 +42,9 @@ namespace Hive
             {
                 return false;
             }
-            T get;
+            T existing;
             // Only the id is looked up, so a different object with the same id is removed too.
-            if (!_requests.TryGetValue(req.RequestId, out get))
+            if (!_requests.TryGetValue(req.RequestId, out existing))
             {
                 return false;
             }

@@ -30,7 +30,7 @@ namespace Tween
         public bool Reusable { get { return _invoked == 1; } }
 
         /** Called internally. You shouldn't need to call this method. */
-        protected internal override void Update(float dt)
+        protected internal override void Update(float f)
         {
             // Once a one-shot tween has fired, any further update does nothing, even if the tween
             // is started again.

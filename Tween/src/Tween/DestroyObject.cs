@@ -22,9 +22,9 @@ namespace Tween
 
         /// <summary>
         /// Runs once: _obj is cleared after scheduling, so later steps do nothing. The parameter is
-        /// progress, which TweenInstant.Step always sets to 1, not a time.
+        /// progress, which TweenInstant.Step always sets to 1.
         /// </summary>
-        protected internal override void Update(float dt)
+        protected internal override void Update(float f)
         {
             // Unity's null check also treats destroyed objects as null.
             if (_obj != null)

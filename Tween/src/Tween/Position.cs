@@ -127,9 +127,9 @@ namespace Tween
             // A random point on a ring around the centre is chosen at each start, so every run can
             // land somewhere different.
             var angle = UnityEngine.Random.Range(0, 2 * Mathf.PI);
-            var radium = UnityEngine.Random.Range(_minRadius, _maxRadius);
-            _delta.x = _center.x + Mathf.Cos(angle) * radium;
-            _delta.y = _center.y + Mathf.Sin(angle) * radium;
+            var radius = UnityEngine.Random.Range(_minRadius, _maxRadius);
+            _delta.x = _center.x + Mathf.Cos(angle) * radius;
+            _delta.y = _center.y + Mathf.Sin(angle) * radius;
             // Z is set to the start Z, so after the subtraction below the Z delta is 0.
             _delta.z = _startValue.z;
             // Converts the absolute destination into a delta from the start position.

@@ -70,11 +70,11 @@ namespace Tween
             {
                 // Index of the repetition that f falls in; for example, f = 0.6 with a step of
                 // 0.25 gives 2.
-                int times = (int)(f / _step);
+                int repetition = (int)(f / _step);
 
                 // Moving forward, each finished repetition is completed and restarted. The last
                 // one is never restarted so it can finish at f = 1.
-                while (times > _current && _current < _times - 1)
+                while (repetition > _current && _current < _times - 1)
                 {
                     _tween.Update(1);
                     // A callback inside the inner tween may clear the target; stop right away if
@@ -85,7 +85,7 @@ namespace Tween
                     _current++;
                 }
                 // Moving backward (f decreased), each repetition is rewound to 0 and restarted.
-                while (times < _current && _current > 0)
+                while (repetition < _current && _current > 0)
                 {
                     _tween.Update(0);
                     if (_target == null) return;

@@ -33,9 +33,7 @@ namespace Hive.TimeUtils
         {
             get
             {
-                var instance = BaseTimeManager.Instance;
-
-                var avgFrameTime = instance._avgFrameTime;
+                var avgFrameTime = BaseTimeManager.Instance._avgFrameTime;
                 return avgFrameTime.HasValue ? avgFrameTime.Value : (Time.deltaTime);
             }
         }
