@@ -77,7 +77,7 @@ public class GameSession : ISerializable
 
 	public int BuyMoneyMultiplier = 1;
 
-	public int RateItDelay = 10;
+	public int RateItDelay = GameConst.RATE_IT_DELAY;
 
 	public int FreeReputationUsed;
 
@@ -234,9 +234,8 @@ public class GameSession : ISerializable
 	/// </summary>
 	public float GetCoinsBundleSaleTime()
 	{
-		float seconds = 0f;
 		DateTime now = Player.Instance.SafeUtcNow;
-		seconds = (float)Player.Instance.CoinsBundleOfferTimeStamp.ToUniversalTime().Subtract(now).TotalSeconds;
+		float seconds = (float)Player.Instance.CoinsBundleOfferTimeStamp.ToUniversalTime().Subtract(now).TotalSeconds;
 		if (seconds < 0f)
 		{
 			seconds = 0f;
@@ -251,8 +250,7 @@ public class GameSession : ISerializable
 
 	public void Save()
 	{
-		string path = FILE_NAME;
-		StorageOld.Save(this, path);
+		StorageOld.Save(this, FILE_NAME);
 	}
 
 	public bool Load()

@@ -107,9 +107,9 @@ public static class GameplayHelper
         GameSession.Current.State = GameSession.States.Passion;
 
         // Insert info for next window
-        GameSession.Current.AddValue("Faction", (SerializableValue)faction.Id);
+        GameSession.Current.AddValue("Faction", faction.Id);
         // who is stored as passed, so the default -1 is written too.
-        GameSession.Current.AddValue("Who", (SerializableValue)who);
+        GameSession.Current.AddValue("Who", who);
     }
 
     public static void ShowWarDialog()
@@ -188,7 +188,7 @@ public static class GameplayHelper
                 GameSession.Current = new GameSession();
 
                 // Set right after construction, overriding whatever the constructor assigned.
-                GameSession.Current.Fee = -100000;
+                GameSession.Current.Fee = GameConst.DEFAULT_FEE;
             }
         }
 
@@ -372,7 +372,7 @@ public static class GameplayHelper
     }
     #endregion
 
-    #region ExplodeConfetti() first method
+    #region ExplodeConfetti()
     public static Confetti ExplodeConfetti(float delay = 1.6f)
     {
         // Loads the Confetti prefab from Resources on every call and places the copy 400 units
@@ -385,7 +385,7 @@ public static class GameplayHelper
     }
     #endregion
 
-    #region ApplyReputation() second method
+    #region ApplyReputation()
     public static void ApplyReputation(int[] rep)
     {
         // Accepts 1 to 6 entries; anything else is logged and ignored, so no faction changes.

@@ -70,7 +70,7 @@ public class MMStatisticPage : MMPage
 		LoadItem("WarsDefeated", LangLibrary.GetText("Stats.WarsDefeated"), Player.Instance.WarsDefeated.ToString());
 		LoadItem("Plagues", LangLibrary.GetText("Stats.Plagues"), Player.Instance.Plagues.ToString());
 		TitledCounter titledCounter = LoadItem("Cataclysms", LangLibrary.GetText("Stats.Cataclysms"), Player.Instance.Cataclysms.ToString());
-		carrouselListBox.transform.parent = base.transform;
+		carrouselListBox.transform.parent = transform;
 		// Centers the carousel halfway between 50 below the header line and 50 above the standard
 		// bottom line.
 		carrouselListBox.transform.localPosition = new Vector3(DScreen.Center.x, bottom + (top - bottom) * 0.5f, 0f);
@@ -81,7 +81,7 @@ public class MMStatisticPage : MMPage
 		carrouselListBox.DistanceStep = titledCounter.Size.y + 30f;
 		carrouselListBox.ScaleStep = 0.3f;
 		colliderSize = DScreen.RefSize * 0.8f;
-		colliderSize.y = (float)carrouselListBox.DistanceStep * 7.9f;
+		colliderSize.y = carrouselListBox.DistanceStep * 7.9f;
 		if (Hive.iPhone.IsIPhoneX)
 		{
 			carrouselListBox.DistanceStep += 10f;
@@ -93,16 +93,9 @@ public class MMStatisticPage : MMPage
 		// After Load creates the side colliders, both are set to the screen width and made 50
 		// shorter than the right one was. The left one is then shifted up 25 and the right one
 		// down 25.
-		BoxCollider2D leftCollider = carrouselListBox.LeftCollider;
-		Vector3 screenSize = DScreen.Size;
-		float screenWidth = screenSize.x;
-		Vector2 rightSize = carrouselListBox.RightCollider.size;
-		Vector2 sideSize = (carrouselListBox.RightCollider.size = new Vector2(screenWidth, rightSize.y - 50f));
-		leftCollider.size = sideSize;
-		BoxCollider2D leftCollider2 = carrouselListBox.LeftCollider;
-		leftCollider2.offset += new Vector2(0f, 25f);
-		BoxCollider2D rightCollider = carrouselListBox.RightCollider;
-		rightCollider.offset -= new Vector2(0f, 25f);
+		carrouselListBox.LeftCollider.size = carrouselListBox.RightCollider.size = new Vector2(DScreen.Size.x, carrouselListBox.RightCollider.size.y - 50f);
+		carrouselListBox.LeftCollider.offset += new Vector2(0f, 25f);
+		carrouselListBox.RightCollider.offset -= new Vector2(0f, 25f);
 	}
 
 	/// <summary>

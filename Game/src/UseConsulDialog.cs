@@ -64,7 +64,7 @@ public class UseConsulDialog : BaseAnimationDialog
         _back.SortingOrder = 1;
         _back.Color = Palette.DialogBack;
         _back.Load("Atlases/Gameplay/Gameplay", "DialogBack");
-        (_back as KSlicedSprite).SetBorder(0.5f, 0.5f, 0.5f, 0.5f);
+        _back.SetBorder(0.5f, 0.5f, 0.5f, 0.5f);
         gameObject.layer = Consts.UiLayer;
 
         // All widths derive from the camera's native width. For a 640-unit reference, width is

@@ -38,7 +38,7 @@ public class WaitingDialog : BaseAnimationDialog
         _back.transform.parent = transform;
         _back.transform.localPosition = Vector3.zero;
         _back.Load("Atlases/Gameplay/Gameplay", "DialogBack");
-        (_back as KSlicedSprite).SetBorder(0.5f, 0.5f, 0.5f, 0.5f);
+        _back.SetBorder(0.5f, 0.5f, 0.5f, 0.5f);
         _back.Color = Palette.DialogBack;
         _back.Size = Size;
 
