@@ -171,11 +171,11 @@ public class AppDelegate : AppDelegateBase
 
 		KButton.ClickDefaultSfx = SoundManager.Instance.GetClip("Audio/SFX/ui_click");
 
-		var wPlayerAuth = new HiveCmsConfig()
+		var cmsConfig = new HiveCmsConfig()
 			.UseLegacyAzureStorageBackend("http://appconfdata.example/dictator-x")
 			.AddService(new GameConfigService());
 		
-		HiveCms.Instance.Start(wPlayerAuth);
+		HiveCms.Instance.Start(cmsConfig);
 		if (GameConfigService.ShowTapdaqOnStart)
 			AdHelper.ShowInterstitial("app_start");
 
@@ -183,7 +183,7 @@ public class AppDelegate : AppDelegateBase
 		
 		// When no saved session loads, the fresh session starts with a Fee of -100000.
 		if (!GameSession.Current.Load())
-			GameSession.Current.Fee = -100000;
+			GameSession.Current.Fee = GameConst.DEFAULT_FEE;
 
 		QuestManager.Instance.LoadProgress();
 		QuestControl.Instance.TryShow(true);
@@ -222,7 +222,7 @@ public class AppDelegate : AppDelegateBase
 		
 		var now = wPlayer.SafeUtcNow;
 
-		var target = now.ToLocalTime();
+		var localNow = now.ToLocalTime();
 
 		DateTime notifyAt;
 
@@ -230,18 +230,18 @@ public class AppDelegate : AppDelegateBase
 		// day. For example, a pause at 15:00 gives tomorrow at 12:00, and a pause at 02:00 gives
 		// today at 12:00.
 		if (System.DateTime.Now.Hour < 4)
-			notifyAt = new DateTime(target.Year, target.Month, target.Day, 12, 0, 0, DateTimeKind.Local);
+			notifyAt = new DateTime(localNow.Year, localNow.Month, localNow.Day, 12, 0, 0, DateTimeKind.Local);
 		else
-			notifyAt = new DateTime(target.Year, target.Month, target.Day, 12, 0, 0, DateTimeKind.Local).AddDays(1);
+			notifyAt = new DateTime(localNow.Year, localNow.Month, localNow.Day, 12, 0, 0, DateTimeKind.Local).AddDays(1);
 			
 		LocalNotifications.Schedule("Notify.Quest", LangLibrary.GetText("Notify.Quest"), notifyAt);
 		
 		// Daily reminder at 21:00. A pause at 22:00 schedules tomorrow's 21:00, while a pause at
 		// 20:00 schedules today's.
-		if (target.Hour >= 21)
-			LocalNotifications.Schedule("Notify.Daily", LangLibrary.GetText("Notify.Daily"), new DateTime(target.Year, target.Month, target.Day, 21, 0, 0, DateTimeKind.Local).AddDays(1));
+		if (localNow.Hour >= 21)
+			LocalNotifications.Schedule("Notify.Daily", LangLibrary.GetText("Notify.Daily"), new DateTime(localNow.Year, localNow.Month, localNow.Day, 21, 0, 0, DateTimeKind.Local).AddDays(1));
 		else
-			LocalNotifications.Schedule("Notify.Daily", LangLibrary.GetText("Notify.Daily"), new DateTime(target.Year, target.Month, target.Day, 21, 0, 0, DateTimeKind.Local));
+			LocalNotifications.Schedule("Notify.Daily", LangLibrary.GetText("Notify.Daily"), new DateTime(localNow.Year, localNow.Month, localNow.Day, 21, 0, 0, DateTimeKind.Local));
 
 		// The adviser reminder needs the opt-in, a bonus time, and the one-day mark still ahead;
 		// it fires exactly one day after the bonus time.

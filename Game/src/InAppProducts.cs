@@ -166,7 +166,7 @@ public static class InAppProducts
         return AnalyticsHelper.CreatePayload();
     }
 
-    public static string CannotConectToStoreMessage
+    public static string TermsAndPolicyMessage
     {
         get
         {

@@ -45,7 +45,7 @@ public class MMOptionsPage : MMPage
 		// Buttons are 65% of the reference width and 115 units tall; the gap between them is wider
 		// on iPhone X.
 		Vector2 buttonSize = new Vector2(DScreen.RefSize.x * 0.65f, 115f);
-		float buttonDist = (float)(Hive.iPhone.IsIPhoneX ? 50 : 30);
+		float buttonDist = Hive.iPhone.IsIPhoneX ? 50 : 30;
 		float languageY = _guiTopLevel - DScreen.Size.y * 0.14f;
 		float controlY = QuestControl.Instance.ButtonY;
 		_backButton = CreateBackButton();
@@ -102,7 +102,7 @@ public class MMOptionsPage : MMPage
 		// Arrows are drawn only when the row of flags, DistanceStep apart, is wider than the
 		// screen; otherwise the carousel ignores input. The left arrow reuses the same sprite,
 		// mirrored by an x scale of -1.
-		if (DScreen.Size.x < (float)_languages.DistanceStep * _languages.Count)
+		if (DScreen.Size.x < _languages.DistanceStep * _languages.Count)
 		{
 			KSprite rightArrow = new GameObject("rArrow").AddComponent<KSprite>();
 			rightArrow.transform.parent = base.transform;
@@ -187,16 +187,16 @@ public class MMOptionsPage : MMPage
 	/// </summary>
 	private KSpriteButton LangButton(string locale, string language)
 	{
-		KSpriteButton prevButton = new GameObject(locale).AddComponent<KSpriteButton>();
-		prevButton.CollectionPath = "Atlases/MainMenu/MainMenu";
-		prevButton.NormalSpritePath = locale;
-		prevButton.NormalColor = Color.white;
-		prevButton.Load();
-		prevButton.OnPressed += delegate
+		KSpriteButton flagButton = new GameObject(locale).AddComponent<KSpriteButton>();
+		flagButton.CollectionPath = "Atlases/MainMenu/MainMenu";
+		flagButton.NormalSpritePath = locale;
+		flagButton.NormalColor = Color.white;
+		flagButton.Load();
+		flagButton.OnPressed += delegate
 		{
 			_selectorSprite.Visible = true;
 			_selectorSprite.StopAllActions();
-			_selectorSprite.transform.parent = prevButton.transform;
+			_selectorSprite.transform.parent = flagButton.transform;
 			// Reparenting keeps the selector's world position, so it then slides to the flag's
 			// center at z 0.1 and scales to 1 with an elastic ease.
 			_selectorSprite.RunAction(new EaseElasticOut(new Union(new PositionTo(0f, 0f, 0.1f, 0.3f), new ScaleTo(1f, 0.3f)), Mathf.PI / 4f));
@@ -210,11 +210,11 @@ public class MMOptionsPage : MMPage
 		// while the carousel is built.
 		if (!_selectorSprite.Visible && Player.Instance.Language == language)
 		{
-			_selectorSprite.transform.parent = prevButton.transform;
+			_selectorSprite.transform.parent = flagButton.transform;
 			_selectorSprite.transform.localPosition = new Vector3(0f, 0f, 0.1f);
 			_selectorSprite.Visible = true;
 		}
-		return prevButton;
+		return flagButton;
 	}
 
 	/// <summary>
@@ -282,9 +282,9 @@ public class MMOptionsPage : MMPage
 			SceneController.Instance.TouchEnabled = true;
 			if (success)
 			{
-				AutoResetCrossPromoSuppressionStrategy autoResetCrossPromoSuppressionStrategy = new AutoResetCrossPromoSuppressionStrategy();
-				autoResetCrossPromoSuppressionStrategy.SuppressUntilAppResume = true;
-				AdvertisingManager.Instance.SuppressCrossPromo(autoResetCrossPromoSuppressionStrategy);
+				AutoResetCrossPromoSuppressionStrategy suppression = new AutoResetCrossPromoSuppressionStrategy();
+				suppression.SuppressUntilAppResume = true;
+				AdvertisingManager.Instance.SuppressCrossPromo(suppression);
 				Application.OpenURL(url);
 			}
 			else

@@ -15,7 +15,7 @@ public static class Serializer
 		// stream throws EndOfStreamException.
 		int size = reader.ReadInt32();
 		List<Question> list = new List<Question>();
-		for (int id = 0; id < size; id++)
+		for (int i = 0; i < size; i++)
 		{
 			list.Add(DeserializeQuestion(reader));
 		}

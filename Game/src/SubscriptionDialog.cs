@@ -340,9 +340,8 @@ public class SubscriptionDialog : BaseAnimationDialog
 		}
 
 		_terms = new GameObject("Text").AddComponent<KText>();
-		// The terms line starts out showing the store-connection message; nothing in this class
-		// changes that text later.
-		_terms.Text = InAppProducts.CannotConectToStoreMessage;
+		// The terms line shows the payment terms; nothing in this class changes that text later.
+		_terms.Text = InAppProducts.TermsAndPolicyMessage;
 		_terms.FontPath = "Fonts/PT_Sans-Regular";
 		_terms.FontSize = TERMS_TEXT_SIZE;
 		_terms.Color = Help.SetOpacity(Color.white, 0.5f);
@@ -498,7 +497,7 @@ public class SubscriptionDialog : BaseAnimationDialog
 
             // The weekly button is always created when a trial is active, so _weeklyButton is not
             // null here.
-            _trialBlinkEffect = (VipButtonAnimation)GameObject.Instantiate(Resources.Load<VipButtonAnimation>("Prefabs/VIP"));
+            _trialBlinkEffect = GameObject.Instantiate(Resources.Load<VipButtonAnimation>("Prefabs/VIP"));
             _trialBlinkEffect.transform.parent = _weeklyButton.transform.parent;
             _trialBlinkEffect.transform.localPosition = _weeklyButton.transform.localPosition;
             _trialBlinkEffect.Mask.transform.localScale = new Vector3(3.44f, 1.625f, 1f);
@@ -531,13 +530,13 @@ public class SubscriptionDialog : BaseAnimationDialog
 		// In fullscreen the label moves 25 along x (15 on iPhone X) and -50 along y.
 		if (_fullscreen)
 		{
-			var x = -50;
-			var y = 25;
+			var y = -50;
+			var x = 25;
 			if (iPhone.IsIPhoneX)
 			{
-				y -= 10;
+				x -= 10;
 			}
-			restorePurchase.transform.Translate(y, x, 0);
+			restorePurchase.transform.Translate(x, y, 0);
 		}
         var rpbc = restorePurchase.gameObject.AddComponent<BoxCollider2D>();
         rpbc.size = restorePurchase.Size;

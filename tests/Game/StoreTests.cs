@@ -97,7 +97,7 @@ public class StoreTests : GameTest
         Assert.Equal(bought != 8, InAppProducts.TrialSubscriptionAvailable);
         Assert.Matches("^[0-9a-f]{32}$", InAppProducts.GetPayload());
         Assert.NotEqual(InAppProducts.GetPayload(), InAppProducts.GetPayload());
-        Assert.Contains("your Google Play Store account", InAppProducts.CannotConectToStoreMessage);
+        Assert.Contains("your Google Play Store account", InAppProducts.TermsAndPolicyMessage);
     }
 
     [Fact]
