@@ -43,10 +43,6 @@ public static class Achievements
     public const string Victory = "Victory";//28
     public const string TrueLeader = "TrueLeader";//29
     public const string Armageddon = "Armageddon";//30
-    /// <summary>
-    /// The three oil achievements have no numbering comment but are mapped in the dictionary like
-    /// the rest.
-    /// </summary>
     public const string OilKing = "OilKing";
     public const string BlackGold = "BlackGold";
     public const string EarthGold = "EarthGold";

@@ -108,10 +108,6 @@ public static class Palette
     public static readonly Color Yellow = new Color(0.89f, 1f, 0.141f); // main (yellow) color**
     public static readonly Color StoreButtonGreen = new Color(0.635f, 1f, 0f); // store gem green color**
     public static readonly Color StoreButtonRed = new Color(1f, 0.286f, 0.231f); // store key red color**
-    /// <summary>
-    /// Has no trailing comment, so what it colours can only be learned by searching for where it is
-    /// read.
-    /// </summary>
     public static readonly Color Violet = new Color(0.514f, 0.224f, 0.871f);
     public static readonly Color MMGreen = new Color(0.404f, 0.863f, 0.157f); // MM creating game button
     public static readonly Color VipBack = new Color(0.482f, 0.133f, 0.478f); // VIP background color
