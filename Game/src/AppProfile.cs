@@ -1,7 +1,7 @@
 /*
  * The application's profile settings: its bundle id (the application identifier) and the cheat
  * mode switch. Loaded from the Resources/Settings/AppProfile asset, or made with defaults when the
- * game ships none (as here): cheat mode then stays off.
+ * game ships none: cheat mode then stays off.
  */
 using Hive.Singletons;
 

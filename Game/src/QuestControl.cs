@@ -41,7 +41,7 @@ public class QuestControl : UnitySingleton<QuestControl>
 			_button.Text = LangLibrary.GetText("Quest.Button");
 			_button.Load();
 			_button.Size = new Vector2(DScreen.RefSize.x * 0.65f, 115f);
-			// There are no quest rules yet, so the list the button opens is empty.
+			// There are no quest rules, so the list the button opens is empty.
 			_button.OnPressed += delegate
 			{
 				SceneController.Instance.DialogsPool.ShowDialog(Dialogs.MessageBox(LangLibrary.GetText("Quest.Empty")));
